@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections;
+
+public class DragonRandomMove : MonoBehaviour
+{
+
+    public float minSpan;
+    public float maxSpan;
+
+    private Animator anim;
+    private float currentDuration;
+    
+
+    void Start()
+    {
+        currentDuration = Random.Range(minSpan, maxSpan);
+        anim = GetComponent<Animator>();
+    }
+
+    void Update()
+    {
+        StartCoroutine(PlayAnimation(currentDuration));
+    }
+
+    /// <summary>
+    /// At or beyond either x bound the Animator is disabled for tTime. After that it is re-enabled
+    /// and a new duration is picked.
+    /// </summary>
+    IEnumerator PlayAnimation(float tTime)
+    {
+        if (transform.localPosition.x <= 1595)
+        {
+            anim.enabled = false;
+            yield return new WaitForSeconds(tTime);
+        }
+        if (transform.localPosition.x >= 1959)
+        {
+            anim.enabled = false;
+            yield return new WaitForSeconds(tTime);
+        }
+        anim.enabled = true;
+        currentDuration = Random.Range(minSpan, maxSpan);
+    }
+}

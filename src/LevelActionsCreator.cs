@@ -1,0 +1,75 @@
+using FullSerializer;
+using Norvotor;
+
+/// <summary>
+/// Each method hands one level or activity event to App.dispatcher, tagged with its ActionType cast
+/// to int; props go through unchanged.
+/// </summary>
+public static class LevelActionsCreator
+{
+    public static void Start(int level)
+    {
+        App.dispatcher.Dispatch((int)ActionType.EnterLevel, level);
+    }
+
+    public static void Win(fsData props)
+    {
+        App.dispatcher.Dispatch((int)ActionType.WinLevel, props);
+    }
+
+    public static void Lose(int level, string reason)
+    {
+        // Lose is the only method here that builds its own payload, a dictionary with "level" and
+        // "reason" keys.
+        fsData props = fsData.CreateDictionary();
+        var fields = props.AsDictionary;
+        fields["level"] = new fsData(level);
+        fields["reason"] = new fsData(reason);
+        App.dispatcher.Dispatch((int)ActionType.LoseLevel, props);
+    }
+
+    public static void ItemSelect(fsData props)
+    {
+        App.dispatcher.Dispatch((int) ActionType.ItemSelect, props);
+    }
+    public static void ItemSelectCancel(fsData props)
+    {
+        App.dispatcher.Dispatch((int)ActionType.ItemSelectCancel, props);
+    }
+
+    public static void FinishGuide(fsData props)
+    {
+        App.dispatcher.Dispatch((int) ActionType.FinishGuide, props);
+    }
+
+    public static void ItemUse(fsData props)
+    {
+        App.dispatcher.Dispatch((int) ActionType.ItemUse, props);
+    }
+    public static void CheckInFinish(fsData props)
+    {
+        App.dispatcher.Dispatch((int) ActionType.CheckInFinish, props);
+    }
+
+
+    public static void EnterAct()
+    {
+        // EnterAct has no payload, so null is dispatched.
+        App.dispatcher.Dispatch((int)ActionType.EnterAct, null);
+    }
+
+    public static void CompleteAct(fsData props)
+    {
+        App.dispatcher.Dispatch((int) ActionType.CompleteAct, props);
+    }
+
+    public static void ClaimActDailyBonus(fsData props)
+    {
+        App.dispatcher.Dispatch((int)ActionType.ClaimActDailyBonus, props);
+    }
+
+    public static void ClaimActWeekBonus(fsData props)
+    {
+        App.dispatcher.Dispatch((int)ActionType.ClaimActWeekBonus, props);
+    }
+}

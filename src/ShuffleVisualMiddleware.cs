@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShuffleVisualMiddleware : VisualMiddleware
+{
+	public string words;
+	public AudioClip shuffleSound;
+
+    void Start()
+    {
+        // The shuffle logic is loaded by its class name at Start.
+        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ShuffleVisualMiddlewareLogic");
+        this.gameObject.AddComponent(splice);
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Handler signature that receives the SkeletonRenderer whose bones are being updated.
+/// </summary>
+public delegate void UpdateBonesDelegate (SkeletonRenderer skeletonRenderer);

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace WELTEZA
+{
+    public static class AssetBundleSimulationMode
+    {
+        private const string PREFS_KEY = "WELTEZA.AssetBundleSimulateMode";
+
+        public static bool enabled { get; set; }
+    }
+}
