@@ -64,8 +64,8 @@ public class ActDataStore : PlayerPrefsStore<ActDataConfig>
 	/// </summary>
 	void HandleAction(int t, object d)
 	{
-		switch((Action)t) {
-		case Action.ACTION_SET_ACT_DATA_FROM_SERVER:
+		switch(t) {
+		case ActionType.SET_PULL_ACT_DATA_FROM_SERVER:
 		{
 			Dictionary<string, fsData> dict = (d as fsData).AsDictionary;
 			// The version key is required; a payload without it throws here.

@@ -24,8 +24,8 @@ public class ClientVersionStore : PlayerPrefsStore<string>
 
 	void HandleAction(int actionType, object actionData)
 	{
-		switch((Action) actionType) {
-		case Action.ACTION_SET_CLIENT_VERSION:
+		switch(actionType) {
+		case ActionType.SET_CLIENT_VERSION:
 			string version = (actionData as fsData).AsString;
 			Refesh(version);
 			SetData(version);

@@ -41,8 +41,8 @@ public class CrystalShopStore : PlayerPrefsStore<CrystalShopConfig>
 
 	void HandleAction(int t, object d)
 	{
-		switch((Action)t) {
-		case Action.ACTION_SET_CRYSTAL_FROM_SERVER:
+		switch(t) {
+		case ActionType.SET_CRYSTAL_SHOP_FROM_SERVER:
 			Dictionary<string, fsData> dict = (d as fsData).AsDictionary;
 			// The version key and items list are required; either missing throws.
 			long v = dict[DataKey.v].AsInt64;

@@ -126,14 +126,14 @@ public class FriendsStore : PlayerPrefsStore<FriendsConfig>
 
 	void HandleAction(int t, object d)
 	{
-		switch((Action)t) {			
-		case Action.ACTION_SET_FRIENDS_FROM_SERVER:
-		case Action.ACTION_SET_REQUEST_FRIENDS_FROM_SERVER:
-		case Action.ACTION_SET_SUGGEST_FRIENDS_FROM_SERVER:
-		case Action.ACTION_USER_REQUEST_ADD_FRIENDS_FROM_SERVER:
+		switch(t) {			
+		case ActionType.SET_FRIENDS_FROM_SERVER:
+		case ActionType.SET_REJECT_FRIEND_FROM_SERVER:
+		case ActionType.SET_APPROVE_FRIEND_FROM_SERVER:
+		case ActionType.SET_ADD_FRIEND_FROM_SERVER:
 		// All these actions share one merge path: an optional full reset, then a merge by id, then
 		// removal of entries marked _delete.
-		case Action.ACTION_USER_ADD_FRIENDS_FROM_SERVER:{
+		case ActionType.SET_RM_FRIEND_FROM_SERVER:{
 			Dictionary<string, fsData> dict = (d as fsData).AsDictionary;
 			long v = dict[DataKey.v].AsInt64;
 			if (v != data.v) {
@@ -161,7 +161,7 @@ public class FriendsStore : PlayerPrefsStore<FriendsConfig>
 		}
 			break;
 		// Stamps the request date on the listed friends; ids not in the friends list are skipped.
-		case Action.ACTION_USER_REQUEST_ENERGY_TO_FRIENDS_FROM_SERVER: {
+		case ActionType.SET_REQUEST_ENERGY_FROM_SERVER: {
 				Dictionary<string, fsData> dict = (d as fsData).AsDictionary;
 				long v = dict[DataKey.v].AsInt64;
 				if (v != data.v) {

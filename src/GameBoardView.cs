@@ -2,9 +2,7 @@ using UnityEngine;
 using Callavik.Promise;
 using Callavik;
 using MiniJSON;
-using ZiDebug = Zi.ZiDebug;
 using Norvotor;
-using Zi.Defs;
 
 /// <summary>
 /// Board settings and middleware lists used by the logic component added in Start.

@@ -41,8 +41,8 @@ public class GiftsStore : PlayerPrefsStore<GiftsConfig>
 
 	void HandleAction(int t, object d)
 	{
-		switch((Action)t) {
-		case Action.ACTION_SET_GIFTS_FROM_SERVER:
+		switch(t) {
+		case ActionType.SET_GIFTS_FROM_SERVER:
 			Dictionary<string, fsData> dict = (d as fsData).AsDictionary;
 			long v = dict[DataKey.v].AsInt64;
 			// Same version means no change; otherwise the whole gift list is replaced.

@@ -92,8 +92,8 @@ public class LevelRankFriendsStore : DictionaryStore<int, LevelRankFriendStore>
 
 	void HandleAction(int t, object d)
 	{
-		switch((Action)t) {
-		case Action.ACTION_LEVEL_RANK_FROM_SERVER:{
+		switch(t) {
+		case ActionType.SET_LEVEL_RANK_FROM_SERVER:{
 				Dictionary<string, fsData> dict = (d as fsData).AsDictionary;
 				long friendv = dict[DataKey.friendv].AsInt64;
 				if (dict.ContainsKey (DataKey.level)) {

@@ -29,7 +29,7 @@ public class LevelRankWorldsStore:DictionaryStore<int,LevelRankWorldStore>
 	void HandleAction (int t, object d)
 	{
 		switch (t) {
-		case ActionType.RESPONSE_GLOBALRANKING:
+		case ActionType.SET_LEVEL_RANK_FROM_SERVER:
 			Dictionary<string,fsData> dict = (d as fsData).AsDictionary;
 			long worldv = dict["worldv"].AsInt64;
 			if (dict.ContainsKey ("level")) {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Callavik.Promise;
 using Callavik;
 using MiniJSON;
-using Zi.Defs;
 
 /// <summary>
 /// Level screen references and tuning values. The fields hidden in the inspector are runtime state

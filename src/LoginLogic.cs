@@ -315,7 +315,7 @@ public class LoginLogic {
 
 		if (App.network.isConnected) {
 			// The token is URL-escaped because it is sent as a query-style field.
-			App.network.AuthorizeAsync("token=" + WWW.EscapeURL(accessToken), AuthorizeCallback);	// 依赖于Token，识别我是谁，甚至账号是否到期
+			App.network.AuthorizeAsync("token=" + WWW.EscapeURL(accessToken), AuthorizeCallback, null);	// 依赖于Token，识别我是谁，甚至账号是否到期
 		} else {
             App.loadingView.SetLoading(false); // 关闭进度条
             App.loadingView.Loading (); // 登录失败，默认进入主界面（单机）
@@ -342,7 +342,7 @@ public class LoginLogic {
     /// </summary>
 	void PullUserData() {
 		if (App.network.isConnected) {
-			App.network.SendAsync("pull", "{\"v\":0}", PullUserDataCallback); // 异步方式
+			App.network.SendAsync("pull", "{\"v\":0}", PullUserDataCallback, null); // 异步方式
         } else {
             App.loadingView.SetLoading(false); // 关闭进度条
             App.loadingView.Loading (); // 登录失败，默认进入主界面（单机）
@@ -443,7 +443,7 @@ public class LoginLogic {
 		Dictionary<string, fsData> dic = data.AsDictionary;
 		// Sends the local version so the server can return only what changed.
 		dic ["v"] = new fsData(mailsStore.data.v);
-		App.eventHelper.SendRPC ("mails", new fsData(dic), RPCmailsReceiveCallback);
+		App.eventHelper.SendRPC ("mails", new fsData(dic), RPCmailsReceiveCallback, null, null);
 	}
 
 	void RPCmailsReceiveCallback(int sid, string type, fsData body) {
@@ -457,7 +457,7 @@ public class LoginLogic {
 		fsData data = fsData.CreateDictionary ();
 		Dictionary<string, fsData> dic = data.AsDictionary;
 		dic ["v"] = new fsData(friendsStore.data.v);
-		App.eventHelper.SendRPC ("friends", new fsData(dic), RPCfriendsReceiveCallback);
+		App.eventHelper.SendRPC ("friends", new fsData(dic), RPCfriendsReceiveCallback, null, null);
 	}
 
 	void RPCfriendsReceiveCallback(int sid, string type, fsData body) {
@@ -475,7 +475,7 @@ public class LoginLogic {
 		fsData dataMsg = App.eventHelper.CreateEvent("account", data);
 
 		if (App.network.isConnected) {
-            App.network.SendAsync ("event", dataMsg, AccountCallback);
+            App.network.SendAsync ("event", dataMsg, AccountCallback, null);
         } else {
             App.loadingView.SetLoading(false); // 关闭进度条
             App.loadingView.Loading (); // 登录失败，默认进入主界面（单机）
@@ -507,7 +507,7 @@ public class LoginLogic {
 		fsData dataMsg = App.eventHelper.CreateEvent("profile",data);
 
 		if (App.network.isConnected) {
-			App.network.SendAsync ("event", dataMsg, ModifyProfileNameCallback);
+			App.network.SendAsync ("event", dataMsg, ModifyProfileNameCallback, null);
         } else {
             App.loadingView.SetLoading(false); // 关闭进度条
             App.loadingView.Loading (); // 登录失败，默认进入主界面（单机）
@@ -541,7 +541,7 @@ public class LoginLogic {
 		}
 
 		if (App.network.isConnected) {
-			App.network.Send ("bind", new fsData (), BindCallback);
+			App.network.Send ("bind", new fsData (), BindCallback, null);
 		} else {
 			App.loadingView.SetLoading(false); // 关闭进度条
 			App.loadingView.Loading (); // 登录失败，默认进入主界面（单机）

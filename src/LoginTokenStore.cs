@@ -22,8 +22,8 @@ public class AccessTokenStore : PlayerPrefsStore<string>
 
 	void HandleAction(int actionType, object actionData)
 	{
-		switch ((Action)actionType) {
-		case Action.ACTION_SET_TOKEN_FROM_SERVER:
+		switch (actionType) {
+		case ActionType.SET_ACCESS_TOKEN:
 			string accessToken = (actionData as fsData).AsString;
 			SetData(accessToken);
 			break;
@@ -43,8 +43,8 @@ public class AccessRefreshTokenStore : PlayerPrefsStore<string>
 
 	private void HandleAction(int actionType, object actionData)
 	{
-		switch((Action)actionType) {
-		case Action.ACTION_REFRESH_TOKEN_FROM_SEREVER:
+		switch(actionType) {
+		case ActionType.SET_ACCESS_REFRESH_TOKEN:
 			var m = (actionData as fsData).AsDictionary;
 			// The refresh payload is a dictionary; only its refresh-token entry is stored.
 			var accessRefreshToken = m[DataKey.accessRefreshToken].AsString;

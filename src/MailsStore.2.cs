@@ -24,11 +24,11 @@ public class MailsStore:PlayerPrefsStore<MailsConfig>
 	void HandleAction (int t, object d)
 	{
 		switch( t ){
-		case ActionType.RESPONSE_MAILS:
-		case ActionType.RESPONSE_SYNC_MAIL:
-		case ActionType.RESPONSE_MAIL_DELETE:
-		case ActionType.RESPONSE_MAIL_READ:
-		case ActionType.RESPONSE_RECEIVE_ENERGY_MAIL:{
+		case ActionType.SET_MAIL_FROM_SERVER:
+		case ActionType.SET_OPEN_MAIL_FROM_SERVER:
+		case ActionType.SET_CLAIM_MAIL_FROM_SERVER:
+		case ActionType.SET_APPROVE_ENERGY_FROM_SERVER:
+		case ActionType.SET_RM_MAIL_FROM_SERVER:{
 				var dict = (d as fsData).AsDictionary;
 				long v = dict ["v"].AsInt64;
 

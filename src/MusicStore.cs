@@ -13,7 +13,7 @@ public class MusicStore:PlayerPrefsStore<bool>
 	void HandleAction (int t, object d)
 	{
 		switch (t) {
-		case ActionType.SET_MUSIC:
+		case ActionType.MUSIC_SWITCH:
 			var data = d as fsData;
 			// Saved before the music is started or stopped, so the choice persists even while it
 			// is switched off.

@@ -23,7 +23,7 @@ public class ServersStore:PlayerPrefsStore<ServersConfig>
 	void HandleAction (int t, object d)
 	{
 		switch (t) {
-		case ActionType.RESPONSE_SERVERS:
+		case ActionType.SET_DATA_FROM_CENTER:
 			var dict = (d as fsData).AsDictionary;
 			// A response without "servers" keeps the current list; one with it replaces the list
 			// entirely.

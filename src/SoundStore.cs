@@ -13,7 +13,7 @@ public class SoundStore:PlayerPrefsStore<bool>
 	void HandleAction (int t, object d)
 	{
 		switch (t) {
-		case ActionType.SET_SOUND:
+		case ActionType.SOUND_SWITCH:
 			var data = d as fsData;
 			SetData (data.AsBool);
 			break;

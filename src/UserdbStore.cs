@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using FullSerializer;
 using UnityEngine;
-using Happy2048.Utils;
 using System;
 using System.Text.RegularExpressions;
 using Norvotor;
-using PL;
 
 /// <summary>
 /// Player profile kept as a flat map of dotted keys such as "item.3" or "level.7.stars", mirrored
@@ -146,7 +144,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
     private void HandleAction (int t, object d) {
         switch (t) {
             // 启动游戏
-            case Action.UPDATE_GAME_START:
+            case ActionType.SET_CRYSTAL_SHOP_FROM_SERVER:
                 // 初始化新增的道具
                 bool flag = false;
                 // Each crystal shop product gets a zero purchase counter, both from the local shop
@@ -188,7 +186,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 开始关卡
-            case Action.LEVEL_START:
+            case ActionType.LEVEL_START:
                 DevHelpers.Invariant(playerInfo.energy >= ENTER_ENERGY, "PlayerInfoStore.HandleAction(LEVEL_START): energy must >= " + ENTER_ENERGY);
 
                 // Entry cost goes through OnEnergy, so any restore time that has already elapsed
@@ -212,7 +210,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 完成关卡
-            case Action.LEVEL_FINISH:
+            case ActionType.LEVEL_WIN:
                 var statsData = (d as fsData).AsDictionary;
                 int level = (int)statsData["level"].AsInt64;
 
@@ -288,7 +286,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
             
             // 选道具
-            case Action.ITEM_SELECT:
+            case ActionType.ITEM_SELECT:
                 var selectedId = (int)((d as fsData).AsInt64);
                 playerInfo.itemsSelect[selectedId] = true;
                 this.Chain("itemsSelect." + selectedId, new fsData(playerInfo.itemsSelect[selectedId]));
@@ -296,7 +294,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 取消道具选择
-            case Action.ITEM_UNSELECT:
+            case ActionType.ITEM_SELECT_CANCEL:
                 var unSelectedId = (int)((d as fsData).AsInt64);
                 // Unselecting an item that is not selected does nothing and triggers no save.
                 if (playerInfo.itemsSelect[unSelectedId])
@@ -308,7 +306,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 购买道具
-            case Action.ITEM_BUY:
+            case ActionType.ITEM_BUY:
                 var buyData = (d as fsData).AsDictionary;
                 var itemId = (int)(buyData["id"].AsInt64);
                 var price = (int)(buyData["price"].AsInt64);
@@ -333,7 +331,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 金币兑换
-            case Action.COIN_CONVERT:
+            case ActionType.COIN_CONVERT:
                 var convertData = (d as fsData).AsDictionary;
                 var convertPrice = (int)(convertData["price"].AsInt64);
                 var convertCoin = (int)(convertData["amount"].AsInt64);
@@ -350,7 +348,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 水晶购买
-            case Action.CRYSTAL_BUY:
+            case ActionType.CRYSTAL_RECHARGE:
                 var pcBuyData = (d as fsData).AsDictionary;
                 var pcItemId = (int)(pcBuyData["id"].AsInt64);
                 var pcFirstGain = (int)(pcBuyData["firstGain"].AsInt64);
@@ -368,7 +366,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
             
             // 使用道具
-            case Action.ITEM_USE:
+            case ActionType.ITEM_USE:
                 var itemsUseData = (d as fsData).AsInt64;
                 var useItemId = (int)itemsUseData;
 
@@ -409,7 +407,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 下一步引导
-            case Action.GUIDE_NEXT:
+            case ActionType.FINISH_GUIDE:
                 var guideData = (d as fsData).AsDictionary;
 
                 int guideLevel = (int)guideData["level"].AsInt64;
@@ -433,7 +431,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 礼包购买
-            case Action.GIFT_BUY:
+            case ActionType.GIFT_BUY:
                 var giftData = (d as fsData).AsDictionary;
                 if (giftData.ContainsKey("coin"))
                 {
@@ -466,7 +464,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 登录
-            case Action.LOGIN_DONE:
+            case ActionType.SET_DATA_FROM_CENTER:
                 var loginData = (d as fsData).AsDictionary;
 
                 if (loginData.ContainsKey("id"))
@@ -501,7 +499,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 签到
-            case Action.CHECKIN_FINISH:
+            case ActionType.CHECKIN_FINISH:
                 var checkinData = (d as fsData).AsDictionary;
 
                 if (checkinData.ContainsKey("checkinDate"))
@@ -542,7 +540,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 同步主用户数据
-            case Action.SYNC_PLAYER_DONE:
+            case ActionType.SET_LOCAL_PLAYER_INFO:
                 var playerData = (d as fsData).AsDictionary;
                 // The payload is wrapped again as fsData so that SetPlayerData can read it as a
                 // dictionary.
@@ -552,7 +550,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 一起玩
-            case Action.DUAL_PLAY_DONE:
+            case ActionType.SET_PLAYER_INFO_FROM_SERVER:
                 var dualPlayData = (d as fsData).AsDictionary;
 
                 // The c field holds a profile in the same shape as SYNC_PLAYER_DONE.
@@ -572,7 +570,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 同步服务器时间
-            case Action.SYNC_SERVER_TIME_DONE:
+            case ActionType.SET_TIME_DIFF_FROM_SERVER:
                 var timeData = (d as fsData).AsDictionary;
 
                 if (timeData.ContainsKey("time"))
@@ -580,7 +578,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                     // td is the server clock minus the local clock, in the same units
                     // TimeHelpers.Now uses. If the server reads 1000 and the device reads 940, td
                     // is 60, and GetEffectiveTime adds it to every later reading.
-                    this.playerInfo.td = timeData["time"].AsInt64 - TimeHelpers.Now();
+                    this.playerInfo.td = timeData["time"].AsInt64 - (long)TimeHelpers.Now();
                     this.Chain("td", new fsData(this.playerInfo.td));
                 }
 
@@ -588,7 +586,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 break;
 
             // 领取体力
-            case Action.ENTER_CLAIM_ENERGY:
+            case ActionType.Enter_Act:
                 // Runs the daily and weekly activity reset before counting, so the first claim of
                 // a new day counts from 0.
                 UpdateActivityLevel();
@@ -598,7 +596,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 this.Apply();
                 break;
 
-            case Action.ACT_LEVEL_SINGLE:
+            case ActionType.Complete_Act:
                 var scoreData = (d as fsData).AsDictionary;
                 var actLevelScore = (int)scoreData["score"].AsInt64;
 
@@ -623,14 +621,14 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 this.Apply();
                 break;
                 
-            case Action.ACT_LEVEL_SHARE:
+            case ActionType.Claim_Act_Daily_Bonus:
                 playerInfo.actClaimed ++;
 
                 Chain("actClaimed", new fsData(playerInfo.actClaimed));
                 this.Apply();
                 break;
 
-            case Action.ACT_LEVEL_CLAIM:
+            case ActionType.Claim_Act_Week_Bonus:
 
                 playerInfo.actBonus ++;
                 Chain("actBonus", new fsData(playerInfo.actBonus));
@@ -1325,7 +1323,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
     /// </summary>
     public long GetEffectiveTime()
     {
-        long @time = TimeHelpers.Now() + playerInfo.td;
+        long @time = (long)TimeHelpers.Now() + playerInfo.td;
         return @time;
     }
 

@@ -71,7 +71,7 @@ namespace Norvotor {
     /// The ActivityShown dispatch runs before the didShow delegates.
     /// </summary>
     public void DidShow() {
-      App.dispatcher.Dispatch(ActionTypes.ActivityShown, this);
+      App.dispatcher.Dispatch(ActionType.ACTIVITY_DID_SHOW, this);
       EventDelegate.Execute(didShow);
     }
   }

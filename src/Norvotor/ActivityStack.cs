@@ -69,27 +69,27 @@ namespace Norvotor
 		private void HandleCallback (int actionType, object data)
 		{
 			switch (actionType) {
-			case ActionType.OpenActivity :
+			case ActionType.ROUTE_PUSH :
 				Enqueue (data as ActivityRequest);
 				break;
 			// Activities are removed from the stack, not destroyed. The empty stack makes Enqueue
 			// load a scene instead of spawning.
-			case ActionType.SwitchActivity :
+			case ActionType.ROUTE_LOAD_LEVEL :
 				_stack.Clear ();
 				_pending.Clear ();
 				Enqueue (data as ActivityRequest);
 				break;
-			case ActionType.CloseActivity :
+			case ActionType.ROUTE_POP :
 				Pop ((ActivityPopRequest)data);
 				break;
-			case ActionType.CloseActivityTop :
+			case ActionType.ROUTE_TOP :
 				Top ((int)data);
 				break;
-			case ActionType.UnregisterAssets :
+			case ActionType.SCENE_WILL_CLOSE :
 				_root = null;
 				_backdropWidget = null;
 				break;
-			case ActionType.RegisterAssets :
+			case ActionType.SCENE_DID_LOAD :
 				_root = App.app.gameObject;
 				_backdropWidget = App.app.backdropWidget;
 				// Pending requests spawn one update after the scene registers its root.
@@ -132,7 +132,7 @@ namespace Norvotor
 
 			// A handler may destroy the object. Unity's == treats destroyed objects as null, so
 			// the spawn stops there.
-			App.dispatcher.Dispatch (ActionType.AboutToShowActivity, activity);
+			App.dispatcher.Dispatch (ActionType.ACTIVITY_WILL_MOUNT, activity);
 
 			if (go == null) {
 				yield break;
@@ -171,7 +171,7 @@ namespace Norvotor
 			// The current top is told it will hide before the new activity appears.
 			TriggerTopWillHide ();
 			go.SetActive (true);
-			App.dispatcher.Dispatch (ActionType.DidShowActivity, activity);
+			App.dispatcher.Dispatch (ActionType.ACTIVITY_DID_MOUNT, activity);
 
 			// Click-through activities are never pushed. They cannot be popped here, and the next
 			// spawn's depth ignores them.
@@ -289,8 +289,12 @@ namespace Norvotor
 				}
 			}
 
-			// The returned duration delays ResetPoppingFlag.
-			return activity != null ? activity.DestroyActivity () : 0;
+			// The returned duration delays ResetPoppingFlag and the removal of the screen.
+			if (activity == null)
+				return 0;
+			float delay = activity.DestroyActivity ();
+			App.globalScheduler.Schedule (delay, activity.DoDestroy);
+			return delay;
 		}
 
 		/// <summary>

@@ -426,7 +426,7 @@ public class App : MonoBehaviour
 
         if (!booted) {
             Boot();
-            dispatcher.Dispatch(ActionTypes.AppStart);
+            dispatcher.Dispatch(ActionType.APP_DID_BOOT);
         }
 
         if (loadingView == null) {
@@ -435,7 +435,7 @@ public class App : MonoBehaviour
 
         SetupBGM();
         SetupBackdrop();
-        dispatcher.Dispatch(ActionTypes.AppReady);
+        dispatcher.Dispatch(ActionType.SCENE_DID_LOAD);
         // Called directly so that actions queued during startup run before the first frame.
         Update();
     }
@@ -474,10 +474,10 @@ public class App : MonoBehaviour
     private void OnDestroy() {
         StopBGMImmediate();
 
-        dispatcher.Dispatch(ActionTypes.AppWillDestroy);
+        dispatcher.Dispatch(ActionType.SCENE_WILL_CLOSE);
 
         if (_isQuitting) {
-            dispatcher.Dispatch(ActionTypes.AppWillQuit);
+            dispatcher.Dispatch(ActionType.APP_WILL_QUIT);
         }
     }
 
@@ -618,7 +618,7 @@ public class App : MonoBehaviour
         // Waits 5 seconds before pulling, and does nothing if the connection is down by then.
         yield return new WaitForSeconds(5);
         if (network.isConnected) {
-            network.SendAsync("pull", "{\"v\":0}", PullUserDatatCallback);
+            network.SendAsync("pull", "{\"v\":0}", PullUserDatatCallback, null);
         }
     }
 

@@ -183,31 +183,31 @@ public class AppBoot : MonoBehaviour
 
 	private static void OnEvent(int actionType, object data) {
 		switch (actionType) {
-            case ActionTypes.ActivityPushedWithData:
-            case ActionTypes.ActivityCreated:
+            case ActionType.ACTIVITY_DID_MOUNT:
+            case ActionType.ACTIVITY_WILL_MOUNT:
                 Activity activityWithData = (data as Activity);
                 if (activityWithData != null) {
                     App.raven.SetTag("activity", activityWithData.name);
                 }
                 break;
-            case ActionTypes.LevelLoaded:
+            case ActionType.LEVEL_START:
                 // LevelLoaded carries an int level. LevelComplete and LevelFailed carry fsData
                 // with an integer "level", and LevelFailed also carries a string "reason".
                 int levelChannel = (int)data;
                 App.raven.SetTag("gamelevel", levelChannel.ToString());
                 TDGAMission.OnBegin(levelChannel.ToString());
                 break;
-            case ActionTypes.LevelComplete:
+            case ActionType.LEVEL_WIN:
                 fsData message = (fsData)data;
                 TDGAMission.OnCompleted(message.AsDictionary["level"].AsInt64.ToString());
                 break;
-            case ActionTypes.LevelFailed:
+            case ActionType.LEVEL_LOSE:
                 fsData message1 = (fsData)data;
                 string level = message1.AsDictionary["level"].AsInt64.ToString();
                 string reason = message1.AsDictionary["reason"].AsString;
                 TDGAMission.OnFailed(level, reason);
                 break;
-            case ActionTypes.AppWillQuit:
+            case ActionType.APP_WILL_QUIT:
                 TalkingDataGA.OnEnd();
                 break;
             default:

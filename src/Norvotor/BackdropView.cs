@@ -77,6 +77,10 @@ namespace Norvotor
 		}
 
         void OnClick() {
+            EventDelegate.Execute(onClick);
+            if (popActivityOnClick) {
+                ActivityActionsCreator.Pop(1);
+            }
         }
     }
 }

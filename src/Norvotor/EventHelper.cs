@@ -5,6 +5,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using WELTEZA;
 using FullSerializer;
+using MongoDB.Bson;
 
 namespace Norvotor
 {
