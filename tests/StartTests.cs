@@ -1,0 +1,50 @@
+using System.IO;
+using System.Linq;
+using FullSerializer;
+using Norvotor;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests : EngineTest
+{
+	[Fact]
+	public void StartFromSceneZeroShowsTheLoginScreen()
+	{
+		StartGame();
+		Assert.Equal("Login", SceneManager.GetActiveScene().name);
+		Assert.Equal("1.0.0.1", Find("App/Login/Version").GetComponent<UILabel>().text);
+		Assert.True(Find("App/Login/StartButton").activeSelf);
+		Assert.NotNull(App.loadingView);
+	}
+
+	[Fact]
+	public void StartOfflineWithANewPlayerShowsTheTipAndAKnownPlayerReachesMain()
+	{
+		StartGame();
+		Find("App/Login/StartButton").SendMessage("OnClick");
+		Engine.Frames(120);
+		Assert.NotNull(Find("App/Tip"));
+		Assert.Equal(5, ((ConstantConfigStore)App.stores["config/constant"]).data.MAX_ENERGY);
+		Assert.Equal(3, ((LevelConfigStore)App.stores["config/levels"]).data.Count);
+
+		var userdb = (UserdbStore)App.stores["userdb"];
+		SettingActionsCreator.SetDataFromCenter(Json.Parse("{\"id\":7,\"username\":\"u7\",\"nickname\":\"n7\"}"));
+		Assert.Equal(7, userdb.playerInfo.id);
+		Find("App/Login/StartButton").SendMessage("OnClick");
+		Engine.Frames(300);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
+		Assert.Contains(Find("App/Main").GetComponentsInChildren<MonoBehaviour>(), c => c.GetType().Name == "MainViewLogic");
+	}
+
+	[Fact]
+	public void AMissingConfigBundleLeavesTheConfigsUnregistered()
+	{
+		StartGame();
+		File.Delete(Path.Combine(Application.streamingAssetsPath, "Android", "configs"));
+		Find("App/Login/StartButton").SendMessage("OnClick");
+		Engine.Frames(120);
+		Store store;
+		Assert.False(App.stores.TryGetStore("config/constant", out store));
+	}
+}
