@@ -47,4 +47,28 @@ public class StartTests : EngineTest
 		Store store;
 		Assert.False(App.stores.TryGetStore("config/constant", out store));
 	}
+
+	[Fact]
+	public void ASavedProfileSurvivesARestartAndADamagedDataKeyWipesTheSaves()
+	{
+		StartGame();
+		Find("App/Login/StartButton").SendMessage("OnClick");
+		Engine.Frames(120);
+		SettingActionsCreator.SetDataFromCenter(Json.Parse("{\"id\":7,\"username\":\"u7\",\"nickname\":\"n7\"}"));
+		Engine.Frame();
+
+		Restart();
+		StartGame();
+		Find("App/Login/StartButton").SendMessage("OnClick");
+		Engine.Frames(120);
+		Assert.Equal(7, ((UserdbStore)App.stores["userdb"]).playerInfo.id);
+
+		PlayerPrefs.SetString("DataKey", "0123456789abcdefdamaged");
+		Restart();
+		StartGame();
+		Assert.Empty(Directory.GetFiles(Application.persistentDataPath));
+		Find("App/Login/StartButton").SendMessage("OnClick");
+		Engine.Frames(120);
+		Assert.Equal(0, ((UserdbStore)App.stores["userdb"]).playerInfo.id);
+	}
 }

@@ -21,6 +21,14 @@ public abstract class EngineTest : IDisposable
 
 	protected EngineTest()
 	{
+		Restart();
+	}
+
+	/// <summary>
+	/// A new process on the same folders: the engine and the game's statics start over.
+	/// </summary>
+	protected void Restart()
+	{
 		Engine.Reset();
 		foreach (var type in typeof(Norvotor.App).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
 			foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
