@@ -93,7 +93,6 @@ public static class Host
 		SceneManager.Register("Login", () => new GameObject("App").AddComponent<App>());
 		SceneManager.Register("Main", () => new GameObject("App").AddComponent<App>());
 		SceneManager.Register("LevelTest", () => {
-			AssetBundleBoot.mainAssembly = typeof(LevelViewLogic).Assembly;
 			var app = new GameObject("App");
 			app.SetActive(false);
 			app.AddComponent<App>().autoStart = false;
