@@ -38,7 +38,7 @@ public class StartTests : EngineTest
 	}
 
 	[Fact]
-	public void AMissingConfigBundleLeavesTheConfigsUnregistered()
+	public void AMissingConfigBundleLeavesTheConfigsUnregisteredAndAsksToQuit()
 	{
 		StartGame();
 		File.Delete(Path.Combine(Application.streamingAssetsPath, "Android", "configs"));
@@ -46,6 +46,7 @@ public class StartTests : EngineTest
 		Engine.Frames(120);
 		Store store;
 		Assert.False(App.stores.TryGetStore("config/constant", out store));
+		Assert.NotNull(Find("App/QuitAppConfirm"));
 	}
 
 	[Fact]
