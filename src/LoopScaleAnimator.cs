@@ -8,8 +8,9 @@ public class LoopScaleAnimator : MonoBehaviour {
     public float time = 2f;
     public Vector3 scaleTo = new Vector3(1.1f, 1.1f, 1f);
 
-    void Start()
+    void OnEnable()
     {
+        Stop();
         Play();
     }
 

@@ -6,7 +6,7 @@ public class RandomBubble : MonoBehaviour {
 	public GameObject[] bubbles;
 	int randomChoice;
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		// bubbles must not be empty, because Range(0, 0) returns 0 and indexing then fails.
 		randomChoice = UnityEngine.Random.Range(0,bubbles.Length);
 		for(int i = 0; i < bubbles.Length; i++)

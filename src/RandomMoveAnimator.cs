@@ -9,11 +9,12 @@ public class RandomMoveAnimator : MonoBehaviour
     float speed;
     Coroutine _co;
     // Use this for initialization
-    void Start()
+    void OnEnable()
     {
         // Sets speed so a move of one full diameter takes maxTime. Radii 5 and maxTime 1 give 10
         // units per second, so a 7 unit move takes 0.7 s.
         speed = Mathf.Max(horizontalRadius * 2f, verticalRadius * 2f) / maxTime;
+        Stop();
         Play();
     }
 

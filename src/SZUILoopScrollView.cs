@@ -77,8 +77,8 @@ public class SZUILoopScrollView : MonoBehaviour
 				UIWidget widget = itemList[idx1] as UIWidget;
 
 				// For example, horizontal with cellWidth 100 and sign -1 gives (-100, 0, 0).
-				// Vertical with cellHeight 80 and sign 1 gives (0, 80, 0).
-				Vector3 pos = new Vector3(sign * posParam.x * posParam.z,1 * sign * posParam.y * posParam.w,0);
+				// Vertical with cellHeight 80 and sign 1 gives (0, -80, 0).
+				Vector3 pos = new Vector3(sign * posParam.x * posParam.z,-1 * sign * posParam.y * posParam.w,0);
 
                 widget.cachedTransform.localPosition = itemList[idx2].cachedTransform.localPosition + pos;
 

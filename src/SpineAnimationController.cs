@@ -97,6 +97,9 @@ public class SpineAnimationController : MonoBehaviour {
 			
 		}
 	}
+	void OnEnable () {
+		if(skeletonAnimation != null) Start();
+	}
 	IEnumerator PlayIdleAnimationCoroutine( float delay, float idleAnimDuration, float intervalMin, float intervalMax)
 	{
 		// An interval of 0 and 0 repeats idle back to back. Equal positive values give a fixed

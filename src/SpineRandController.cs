@@ -12,6 +12,9 @@ public class SpineRandController : MonoBehaviour {
 		animationController = GetComponentInChildren<SpineAnimationController>();
 		StartCoroutine(PlayRandDelay());
 	}
+	void OnEnable () {
+		if(animationController != null) Start();
+	}
 	/// <summary>
 	/// Every 3 to 10 seconds, chosen at random, plays rand on the first child controller. This runs
 	/// for as long as the object stays active.

@@ -33,6 +33,11 @@ public class SpineSoundController : MonoBehaviour {
 		if(idleClip != null)
 			StartCoroutine (PlayIdleSoundCoroutine(0, idleClip.length, intervalMin, intervalMax));
 	}
+
+	void OnEnable () {
+		if(repeatSource != null && idleClip != null)
+			StartCoroutine (PlayIdleSoundCoroutine(0, idleClip.length, intervalMin, intervalMax));
+	}
 	
 	IEnumerator PlayIdleSoundCoroutine(float delay, float idleSoundDuration, float intervalMin, float intervalMax)
 	{
