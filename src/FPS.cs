@@ -22,12 +22,12 @@ public class FPS : MonoBehaviour {
 				_time = Time.realtimeSinceStartup;
 			}
 			
-			// Averages over 30 frames using real time, so timeScale has no effect. For example, 30
-			// frames in 0.5 s shows 60.
+			// Averages over the 29 intervals between 30 frames using real time, so timeScale has no
+			// effect. For example, frames 1/60 s apart show 60.
 			if(++_frameCount >= 30)
 			{
 				float nowTime = Time.realtimeSinceStartup;
-				float fps= _frameCount/ (nowTime - _time);
+				float fps= (_frameCount - 1)/ (nowTime - _time);
 				tm.text = string.Format("FPS: {0}",fps);
 				_time = nowTime;
 				_frameCount = 0;

@@ -15,6 +15,7 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
+        internal static void ClearLogHandlers() => logMessageReceived = null;
 
         static string persistent, streaming;
         static NetworkReachability? reach;

@@ -2,7 +2,8 @@
 // named by its file name (folders inside the archive are ignored): "<Name>.prefab.json" is the prefab <Name>
 // (a GameObject, see Prefab), "AssetBundleManifest.json" ({"bundle": ["dependency", ...]}) is the
 // AssetBundleManifest, any other entry is a TextAsset found by its whole name or by its name without the last
-// extension ("constant.json.txt", "Assembly-CSharp.bytes"). Loads complete at once.
+// extension ("constant.json.txt", "Assembly-CSharp.bytes"), except "<Name>.asset", a ScriptableObject (see Prefab.LoadAsset).
+// Loads complete at once.
 // Resources.Load reads the folder Resources.rootPath (default: env UNITY_RESOURCES_PATH) the same way.
 using System;
 using System.Collections.Generic;
@@ -107,13 +108,15 @@ namespace UnityEngine
 
         internal static Type KindOf(string key) =>
             key.EndsWith(PrefabSuffix, StringComparison.OrdinalIgnoreCase) ? typeof(GameObject)
-            : key.Equals(ManifestEntry, StringComparison.OrdinalIgnoreCase) ? typeof(AssetBundleManifest) : typeof(TextAsset);
+            : key.Equals(ManifestEntry, StringComparison.OrdinalIgnoreCase) ? typeof(AssetBundleManifest)
+            : key.EndsWith(".asset", StringComparison.OrdinalIgnoreCase) ? typeof(ScriptableObject) : typeof(TextAsset);
 
         internal static Object Build(string key, byte[] data)
         {
             var kind = KindOf(key);
             if (kind == typeof(GameObject)) return Prefab.Load(Encoding.UTF8.GetString(data).TrimStart('\uFEFF'));
             if (kind == typeof(AssetBundleManifest)) return new AssetBundleManifest(Encoding.UTF8.GetString(data).TrimStart('\uFEFF'));
+            if (kind == typeof(ScriptableObject)) return Prefab.LoadAsset(Encoding.UTF8.GetString(data).TrimStart('\uFEFF'));
             return new TextAsset(Path.GetFileNameWithoutExtension(key), data);
         }
 

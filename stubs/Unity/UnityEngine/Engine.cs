@@ -60,6 +60,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Random.InitState(Random.DefaultSeed);
             Application.mainThreadId = Environment.CurrentManagedThreadId;
+            Application.ClearLogHandlers();
             Resetting?.Invoke();
         }
 

@@ -3,6 +3,7 @@
 // a field value is a number, string, bool, enum name, array ([x,y,z] for vectors and colours), object (a nested
 // [Serializable] value, or an asset such as an AudioClip), or "@path[:Type]" naming an object or component of the
 // same prefab ("" = root, "A/B" = child B of child A). Fields are public or [SerializeField]; public setters also work.
+// LoadAsset reads a ScriptableObject asset, {"type", "fields"}, and sends it OnEnable as Unity does on load.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +24,17 @@ namespace UnityEngine
             var root = Build(JObject.Parse(json), null, pending);
             foreach (var (target, fields) in pending) Populate(target, fields, root);
             return root;
+        }
+
+        public static Object LoadAsset(string json)
+        {
+            var node = JObject.Parse(json);
+            var type = FindType((string)node["type"]);
+            if (type == null) { Debug.LogError("Asset: unknown type " + node["type"]); return null; }
+            var asset = (Object)Value(node["fields"] ?? new JObject(), type, GameObject.CreateAsset(type.Name));
+            try { type.GetMethod("OnEnable", Members & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null)?.Invoke(asset, null); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            return asset;
         }
 
         static GameObject Build(JObject node, Transform parent, List<(object, JObject)> pending)
@@ -121,14 +133,14 @@ namespace UnityEngine
             if (name == "GameObject") return typeof(GameObject);
             var assemblies = AppDomain.CurrentDomain.GetAssemblies();
             foreach (var asm in assemblies)
-                if (asm.GetType(name) is Type t && typeof(Component).IsAssignableFrom(t)) return types[name] = t;
+                if (asm.GetType(name) is Type t && typeof(Object).IsAssignableFrom(t)) return types[name] = t;
             foreach (var asm in assemblies)
             {
                 Type[] all;
                 try { all = asm.GetTypes(); }
                 catch (ReflectionTypeLoadException e) { all = e.Types; }
                 foreach (var t in all)
-                    if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t)) return types[name] = t;
+                    if (t != null && t.Name == name && typeof(Object).IsAssignableFrom(t)) return types[name] = t;
             }
             return null;
         }
