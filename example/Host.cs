@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
+using System.Threading;
 using Callavik.Center;
 using Norvotor;
 using UnityEngine;
@@ -29,19 +30,20 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Points the engine at the run folder, packs the content and registers the scenes.
+	/// Points the engine at the run folder, packs the content and registers the scenes; a center
+	/// address (http://127.0.0.1:PORT) goes into CLIINFO's centerAddress and downloadUrls.
 	/// </summary>
-	public static void Setup(string runDir)
+	public static void Setup(string runDir, string centerAddress = null)
 	{
 		Application.persistentDataPath = Path.Combine(runDir, "persistent");
 		Application.streamingAssetsPath = Path.Combine(runDir, "streaming");
 		Resources.rootPath = Path.Combine(AssetsDir, "Resources");
 		Directory.CreateDirectory(Application.persistentDataPath);
-		Pack(Path.Combine(Application.streamingAssetsPath, AssetBundleUtility.GetPlatformName()));
+		Pack(Path.Combine(Application.streamingAssetsPath, AssetBundleUtility.GetPlatformName()), centerAddress);
 		RegisterScenes();
 	}
 
-	public static void Pack(string dir)
+	public static void Pack(string dir, string centerAddress = null)
 	{
 		var bundles = new Dictionary<string, Dictionary<string, byte[]>>();
 		bundles["configs"] = Directory.GetFiles(Path.Combine(AssetsDir, "configs"))
@@ -70,15 +72,20 @@ public static class Host
 					using (var s = zip.CreateEntry(entry.Key).Open())
 						s.Write(entry.Value, 0, entry.Value.Length);
 		}
-		WriteClientInfo(Path.Combine(dir, AssetBundleDownloader.CLIENT_INFO_BUNDLE_NAME));
+		WriteClientInfo(Path.Combine(dir, AssetBundleDownloader.CLIENT_INFO_BUNDLE_NAME), centerAddress);
 	}
 
 	/// <summary>
 	/// CLIINFO as a build ships it: the project's ClientInfo through BinaryFormatter.
 	/// </summary>
-	static void WriteClientInfo(string path)
+	static void WriteClientInfo(string path, string centerAddress)
 	{
 		var info = Norvotor.Json.Parse<ClientInfo>(File.ReadAllText(Path.Combine(AssetsDir, "clientinfo.json")));
+		if (!string.IsNullOrEmpty(centerAddress))
+		{
+			info.centerAddress = centerAddress;
+			info.downloadUrls = new[] { centerAddress };
+		}
 		using (var s = File.Create(path))
 			new BinaryFormatter().Serialize(s, info);
 	}
@@ -135,7 +142,8 @@ public static class Host
 		switch (parts[0])
 		{
 			case "frames":
-				Engine.Frames(parts.Length > 1 ? int.Parse(parts[1]) : 1);
+				// At least 5 ms of real time per frame, so that server replies arrive while they run.
+				for (var n = parts.Length > 1 ? int.Parse(parts[1]) : 1; n > 0; n--) { Engine.Frame(); Thread.Sleep(5); }
 				break;
 			case "click":
 				var go = FindPath(parts[1]);

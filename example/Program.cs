@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Starts the client on the engine stand-in: dotnet run --project example [RUN_DIR] [SCENE].
+/// Starts the client on the engine stand-in: dotnet run --project example [RUN_DIR] [SCENE]; the
+/// environment variable GAME_CENTER_ADDRESS points CLIINFO at a center server.
 /// It starts from scene 0, as the player does; a scene name (LevelTest) opens that scene after
 /// Start, as a developer does in the editor once the game has booted.
 /// </summary>
@@ -13,7 +14,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		var runDir = Path.GetFullPath(args.Length > 0 ? args[0] : "run");
-		Host.Setup(runDir);
+		Host.Setup(runDir, Environment.GetEnvironmentVariable("GAME_CENTER_ADDRESS"));
 		SceneManager.LoadScene(0);
 		Engine.Frames(30);
 		if (args.Length > 1)

@@ -68,39 +68,42 @@ public class EnergyRestoreStore : PlayerPrefsStore<long>
 		long current = _playerInfo.GetEffectiveTime();
 		int delay = 0;
 		int restored = 0;
-		// Catch up on points missed while not running. Example with 300 seconds per point and
-		// energyRestoredAt 700 seconds in the past: restored is 2, delay becomes 200, and the
-		// stored time moves forward 900 seconds.
+		// Catch up on points that fell due while not running. Example with 300 seconds per point and
+		// the next point due 700 seconds ago: points fell due at -700, -400 and -100, so restored is
+		// 3, delay becomes 200, and the stored time moves forward 900 seconds.
 		if (data > 0) {
 			data = _playerInfo.playerInfo.energyRestoredAt;
 			delay = (int)(data - current);
 			if (delay <= 0) {
-				restored = -delay / ENERGY_RESTORE_SECONDS;
-				delay += (restored + 1) * ENERGY_RESTORE_SECONDS;
-				data += (restored + 1) * ENERGY_RESTORE_SECONDS;
+				restored = -delay / ENERGY_RESTORE_SECONDS + 1;
+				delay += restored * ENERGY_RESTORE_SECONDS;
+				data += restored * ENERGY_RESTORE_SECONDS;
 			}
 		} else {
 			// Starting from full or no stored time, the first point comes one full interval from
 			// now.
 			data = current + ENERGY_RESTORE_SECONDS;
+			delay = ENERGY_RESTORE_SECONDS;
 		}
 
-		if (restored > 0) {
-			Trigger (energy + restored);
-		}
 		Save();
-		// A timer is only scheduled when the next point is still in the future.
-		if (delay > 0)
+		// Reported on every pass, so userdb always holds the next point's time and the energy
+		// counted here.
+		_energy += restored;
+		Trigger (_energy);
+		if (_energy >= MAX_ENERGY) {
+			OnEnergyFull();
+		} else {
 			_scheduler = App.globalScheduler.Schedule(delay, OnScheduler);
+		}
 	}
 
 	private void OnScheduler()
 	{
 		// Cleared first so CancelScheduler inside Restore does not cancel an id that has already
-		// fired.
+		// fired. The point comes from the catch-up in Restore, once the clock has reached it.
 		_scheduler = 0;
 		Restore ();
-		Trigger (energy + 1);
 	}
 
 	private void OnEnergyFull()

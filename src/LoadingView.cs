@@ -59,10 +59,6 @@ public class LoadingView : MonoBehaviour {
 	/// </summary>
 	/// <param name="value">If set to <c>true</c> value.</param>
 	public void SetLoading(bool value, bool hasBG = true, bool isLogin = false) {
-        // Any pending show, retry or hide coroutine is cancelled on every call, so only the newest
-        // request decides the overlay state.
-        StopAllCoroutines();
-
         if (!hasBG) {
             // Overlays without BG are reference counted; the count never goes below zero, and a
             // hide only goes through once it returns to 0.
@@ -74,6 +70,10 @@ public class LoadingView : MonoBehaviour {
         if (value && isLoading || !value && loadingLayer != 0) {
             return;
         }
+
+        // Any pending show, retry or hide coroutine is cancelled on every call that goes through,
+        // so only the newest request decides the overlay state; an ignored call leaves them running.
+        StopAllCoroutines();
 
         reloadPanel.SetActive(false);
 		if (value) {

@@ -191,7 +191,12 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
 
                 // Entry cost goes through OnEnergy, so any restore time that has already elapsed
                 // is credited in the same step. With energy 4, an entry cost of 1 and two full
-                // restore periods elapsed, the result is 3 + 2 = 5, capped at MAX_ENERGY.
+                // restore periods elapsed, the result is 3 + 2 = 5, capped at MAX_ENERGY. Time spent
+                // at full energy restores nothing: from full, the next point is one interval away.
+                if (playerInfo.energy >= MAX_ENERGY)
+                {
+                    playerInfo.energyRestoredAt = GetEffectiveTime() + ENERGY_RESTORE_SECONDS;
+                }
                 var dec = playerInfo.energy - ENTER_ENERGY;
                 OnEnergy(dec);
 
@@ -433,18 +438,18 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
             // 礼包购买
             case ActionType.GIFT_BUY:
                 var giftData = (d as fsData).AsDictionary;
-                if (giftData.ContainsKey("coin"))
-                {
-                    playerInfo.coin += (int)giftData["coin"].AsInt64;
-                    this.Chain("coin", new fsData(playerInfo.coin));
-                }
-
-                // Price is always read and charged. Coin is optional.
+                // Price is always read and charged, before anything is granted. Coin is optional.
                 int giftPrice = (int)giftData["price"].AsInt64;
                 
                 DevHelpers.Invariant (playerInfo.crystal >= giftPrice, "PlayerInfoStore.HandleAction(GIFT_BUY): Crystal must >= price");
                 playerInfo.crystal -= giftPrice;
                 this.Chain("crystal", new fsData(playerInfo.crystal));
+
+                if (giftData.ContainsKey("coin"))
+                {
+                    playerInfo.coin += (int)giftData["coin"].AsInt64;
+                    this.Chain("coin", new fsData(playerInfo.coin));
+                }
 
                 int counts = (int)giftData["counts"].AsInt64;
                 var giftItems = giftData["items"].AsList;
@@ -502,6 +507,15 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
             case ActionType.CHECKIN_FINISH:
                 var checkinData = (d as fsData).AsDictionary;
 
+                // When the crystal flag is set, the check-in costs 10 crystals, charged before
+                // anything is recorded or granted.
+                if (checkinData["crystal"].AsBool)
+                {
+                    DevHelpers.Invariant(playerInfo.crystal >= 10, "PlayerInfoStore.HandleAction(CHECKIN_FINISH): Crystal must >= 10");
+                    playerInfo.crystal -= 10;
+                    Chain("crystal", new fsData(playerInfo.crystal));
+                }
+
                 if (checkinData.ContainsKey("checkinDate"))
                 {
                     this.playerInfo.checkinDate = (int)checkinData["checkinDate"].AsInt64;
@@ -527,14 +541,6 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
 
                     this.Chain("item." + checkinItemId, new fsData(playerInfo.items[checkinItemId]));
                 }
-
-                // When the crystal flag is set, the check-in costs 10 crystals.
-                if (checkinData["crystal"].AsBool)
-                {
-                    DevHelpers.Invariant(playerInfo.crystal >= 10, "PlayerInfoStore.HandleAction(CHECKIN_FINISH): Crystal must >= 10");
-                    playerInfo.crystal -= 10;
-                    Chain("crystal", new fsData(playerInfo.crystal));
-                }           
 
                 this.Apply();
                 break;
@@ -1371,15 +1377,16 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
     /// <summary>
     /// Credits every whole restore period since energyRestoredAt, then advances that timestamp by
     /// only those periods, so a partial period carries over. With periods of 300, 1000 elapsed
-    /// gives inc 3, and the timestamp moves 900, leaving 100. ENERGY_RESTORE_SECONDS must be
-    /// positive, because the division throws on zero.
+    /// gives inc 3, and the timestamp moves 900, leaving 100; the point due at that time is then
+    /// credited by the restore store. A timestamp still ahead, the next point's time, credits
+    /// nothing. ENERGY_RESTORE_SECONDS must be positive, because the division throws on zero.
     /// </summary>
     private void OnEnergy(int energy)
     {
         long self = playerInfo.energyRestoredAt;
 
         long now = GetEffectiveTime();
-        int dt = (int)(now - self);
+        int dt = (int)Math.Max(0, now - self);
         int inc = dt / ENERGY_RESTORE_SECONDS;
 
         playerInfo.energyRestoredAt += inc * ENERGY_RESTORE_SECONDS;

@@ -172,6 +172,12 @@
          public void Connect() {
              if (debug)
                  Print(String.Format("Connect: Host[{0}], Port[{1}]", host, port));
+             // .NET, unlike Mono, refuses a blocking connect on a socket that DisConnect has
+             // disconnected, so that socket is replaced by a new one.
+             if (clientSocket != null && !clientSocket.Connected)
+             {
+                 Close();
+             }
              if (clientSocket == null)
              {
                  clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -589,7 +595,15 @@
              // The first read of a message takes its 2-byte big-endian length prefix, and that
              // count excludes the prefix itself. Example: bytes 0x00 0x0A mean 10 payload bytes
              // follow.
-             int count = socket.EndReceive(ar);
+             int count;
+             try {
+                 count = socket.EndReceive(ar);
+             }
+             catch (Exception ex) {
+                 if (debug)
+                     Print(String.Format("Receive: {0}", ex.Message));
+                 return;
+             }
              if (count > 0) {
                  int start = 0;
                  if (!state.hasRead) {

@@ -1,5 +1,6 @@
 // Stand-in for the game's game server (TCP on 127.0.0.1): frames of a 2-byte big-endian length and
-// "sid,type,body"; authorize, pull, push, event and the query RPCs, answered from in-memory players.
+// "sid,type,body"; authorize, pull, push, event and the query RPCs, answered from in-memory players;
+// Credit sends a server push (sid 0).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -73,7 +74,7 @@ public sealed partial class StandInServers {
         while (true) {
             TcpClient client;
             try { client = _tcp.AcceptTcpClient(); } catch { return; }
-            lock (_conns) _conns.Add(client);
+            lock (_conns) _conns[client] = null;
             new Thread(() => Session(client)) { IsBackground = true }.Start();
         }
     }
@@ -93,21 +94,43 @@ public sealed partial class StandInServers {
                 if (c2 < 0) continue;
                 string sid = msg.Substring(0, c1), type = msg.Substring(c1 + 1, c2 - c1 - 1);
                 var (rtype, rbody) = Game(ref me, type, msg.Substring(c2 + 1));
+                lock (_conns) _conns[client] = me;
                 Log?.WriteLine($"game {sid},{type} -> {rtype}");
-                if (sid == "0") continue;
-                var payload = Encoding.UTF8.GetBytes($"{sid},{rtype},{rbody}");
-                var frame = new byte[payload.Length + 2];
-                frame[0] = (byte)(payload.Length >> 8);
-                frame[1] = (byte)payload.Length;
-                payload.CopyTo(frame, 2);
-                stream.Write(frame);
-                Thread.Sleep(FrameGapMs);
+                if (sid != "0") Send(client, sid, rtype, rbody);
             }
         } catch (Exception) {
         } finally {
             lock (_conns) _conns.Remove(client);
             client.Dispose();
         }
+    }
+
+    static void Send(TcpClient client, string sid, string type, string body) {
+        var payload = Encoding.UTF8.GetBytes($"{sid},{type},{body}");
+        var frame = new byte[payload.Length + 2];
+        frame[0] = (byte)(payload.Length >> 8);
+        frame[1] = (byte)payload.Length;
+        payload.CopyTo(frame, 2);
+        lock (client) {
+            client.GetStream().Write(frame);
+            Thread.Sleep(FrameGapMs);
+        }
+    }
+
+    /// <summary>Credits crystals to a player, as a payment notice does, and pushes the change
+    /// ("0,push,{v,c}") to the player's open connections.</summary>
+    public void Credit(long playerId, long crystals) {
+        string body;
+        lock (_gate) {
+            var p = _players[playerId];
+            p.Changes = new();
+            p.Add("crystal", crystals);
+            body = JsonSerializer.Serialize(Commit(p));
+        }
+        List<TcpClient> to;
+        lock (_conns) to = _conns.Where(kv => kv.Value?.Id == playerId).Select(kv => kv.Key).ToList();
+        foreach (var c in to) try { Send(c, "0", "push", body); } catch (Exception) { }
+        Log?.WriteLine($"game 0,push -> {to.Count} connection(s) of {playerId}");
     }
 
     (string, string) Game(ref Player me, string type, string body) {

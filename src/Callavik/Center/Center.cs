@@ -185,6 +185,10 @@ namespace Callavik.Center
         {
             return new ClientInfo
             {
+                tdAppId = this.tdAppId,
+                survey = this.survey,
+                weChatAppKey = this.weChatAppKey,
+                weChatUrl = this.weChatUrl,
                 centerAddress = this.centerAddress,
                 centerApiKey = this.centerApiKey,
                 major = this.major,
