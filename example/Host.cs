@@ -91,22 +91,34 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Scene 0 holds the boot object; each bundled scene an App whose main activity is the scene's
-	/// name; LevelTest also a TestLevelLoader with its level object.
+	/// Scene 0 holds the boot object; each bundled scene an App with its UI camera, whose main
+	/// activity is the scene's name; LevelTest also a TestLevelLoader with its level object.
 	/// </summary>
 	static void RegisterScenes()
 	{
 		SceneManager.Register("Boot", () => new GameObject("AssetBundleBoot").AddComponent<AssetBundleBoot>());
-		SceneManager.Register("Login", () => new GameObject("App").AddComponent<App>());
-		SceneManager.Register("Main", () => new GameObject("App").AddComponent<App>());
-		SceneManager.Register("LevelTest", () => {
-			var app = new GameObject("App");
-			app.SetActive(false);
-			app.AddComponent<App>().autoStart = false;
-			var loader = app.AddComponent<TestLevelLoader>();
-			loader.level = new GameObject("level");
-			app.SetActive(true);
-		});
+		SceneManager.Register("Login", () => AppScene(app => { }));
+		SceneManager.Register("Main", () => AppScene(app => { }));
+		SceneManager.Register("LevelTest", () => AppScene(app => {
+			app.GetComponent<App>().autoStart = false;
+			app.AddComponent<TestLevelLoader>().level = new GameObject("level");
+		}));
+	}
+
+	/// <summary>
+	/// The scene's objects wake once all of them are in place, as a loaded scene's do.
+	/// </summary>
+	static void AppScene(Action<GameObject> setup)
+	{
+		var app = new GameObject("App");
+		app.SetActive(false);
+		var camera = new GameObject("UICamera");
+		camera.transform.SetParent(app.transform, false);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		app.AddComponent<App>();
+		setup(app);
+		app.SetActive(true);
 	}
 
 	public static GameObject FindPath(string path)

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using Callavik.Center;
@@ -45,11 +44,7 @@ public class PlayerTests : EngineTest
 	/// </summary>
 	UserdbStore Restart(string constant = null)
 	{
-		Engine.Reset();
-		foreach (var type in typeof(App).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-			foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!f.IsLiteral && !f.IsInitOnly && !new[] { "itemKeys", "OutScreen", "gameChannel", "danjiChannels" }.Contains(f.Name))
-					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		base.Restart();
 		return Boot(constant);
 	}
 
