@@ -73,13 +73,14 @@ public class ServerTests : EngineTest
 	}
 
 	/// <summary>
-	/// A new player's start: the first press finds no server list yet (a Tip), the second logs in.
+	/// A new player's start: the first press finds no server list yet (a Tip) and asks for it; once it
+	/// has come, the second press logs in.
 	/// </summary>
 	void Login(string runDir = null)
 	{
 		Boot(runDir);
 		Click(StartButton);
-		Assert.True(Until(() => Find("App/Tip") != null));
+		Assert.True(Until(() => Find("App/Tip") != null && App.network.isInited));
 		Click(StartButton);
 		Assert.True(Until(() => InMain() && Store<FriendsStore>("friends").data.v != -1));
 	}
@@ -155,7 +156,7 @@ public class ServerTests : EngineTest
 	{
 		Boot();
 		Click(StartButton);
-		Assert.True(Until(() => Find("App/Tip") != null));
+		Assert.True(Until(() => Find("App/Tip") != null && App.network.isInited));
 		RPCHelpers.CEbuyItem(3, 2);
 		Click(StartButton);
 		Assert.True(Until(() => InMain() && Store<FriendsStore>("friends").data.v != -1));
@@ -179,7 +180,7 @@ public class ServerTests : EngineTest
 		servers.Status = "维护";
 		Boot();
 		Click(StartButton);
-		Assert.True(Until(() => Find("App/Tip") != null));
+		Assert.True(Until(() => Find("App/Tip") != null && App.network.isInited));
 		Click(StartButton);
 		Assert.True(Until(() => Find("App/Login/MaintenanceNotice")?.activeSelf == true));
 		Assert.Equal(0, Count("POST /guests"));

@@ -174,9 +174,10 @@
                  Print(String.Format("Connect: Host[{0}], Port[{1}]", host, port));
              // .NET, unlike Mono, refuses a blocking connect on a socket that DisConnect has
              // disconnected, so that socket is replaced by a new one.
-             if (clientSocket != null && !clientSocket.Connected)
+             var old = clientSocket;
+             if (old != null && !old.Connected && Interlocked.CompareExchange(ref clientSocket, null, old) == old)
              {
-                 Close();
+                 old.Close();
              }
              if (clientSocket == null)
              {
@@ -640,9 +641,12 @@
                  }
              }
              else {
-                 // A zero-byte read means the server closed the connection; the socket is closed
-                 // and the receive loop ends.
-                 Close();
+                 // A zero-byte read means the server closed the connection, or DisConnect ended it;
+                 // the socket is closed unless Connect has already replaced it, and the receive
+                 // loop ends.
+                 if (Interlocked.CompareExchange(ref clientSocket, null, socket) == socket) {
+                     socket.Close();
+                 }
                  if (debug)
                      Print("DisConnect: By Server");
              }

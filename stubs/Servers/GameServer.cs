@@ -118,7 +118,8 @@ public sealed partial class StandInServers {
     }
 
     /// <summary>Credits crystals to a player, as a payment notice does, and pushes the change
-    /// ("0,push,{v,c}") to the player's open connections.</summary>
+    /// ("0,push,{v,c}") to the player's open connections. No payment is made here: only a test's
+    /// own call credits.</summary>
     public void Credit(long playerId, long crystals) {
         string body;
         lock (_gate) {
