@@ -72,4 +72,16 @@ public class StartTests : EngineTest
 		Engine.Frames(120);
 		Assert.Equal(0, ((UserdbStore)App.stores["userdb"]).playerInfo.id);
 	}
+
+	[Fact]
+	public void TheTestLevelSceneLoadsItsLevelFromResourcesAndPushesTheLevelScreen()
+	{
+		StartGame();
+		Find("App/Login/StartButton").SendMessage("OnClick");
+		Engine.Frames(120);
+		SceneManager.LoadSceneAsync("LevelTest", LoadSceneMode.Single);
+		Engine.Frames(30);
+		Assert.Equal(0, ((LevelConfigStore)App.stores["config/levels"]).data[0].level);
+		Assert.Contains(Find("App/Level").GetComponentsInChildren<MonoBehaviour>(), c => c.GetType().Name == "LevelViewLogic");
+	}
 }
