@@ -81,8 +81,7 @@ public class NavigationTests : EngineTest
 	public void SettingActionsReachTheMusicAndMailsStores()
 	{
 		StartGame();
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		SettingActionsCreator.MusicSwitch(new fsData(false));
 		Assert.False(((MusicStore)App.stores["music"]).data);
 		Assert.Equal("false", PlayerPrefs.GetString(MusicStore.KEY));

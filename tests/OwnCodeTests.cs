@@ -12,8 +12,7 @@ public class OwnCodeTests : EngineTest
 	public void ProfileAndServerListFromTheCenterLandInTheirStores()
 	{
 		StartGame();
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		SettingActionsCreator.SetDataFromCenter(Json.Parse("{\"servers\":[{\"id\":5,\"seq\":1,\"zone\":\"z\",\"group_name\":\"g\",\"category\":\"c\",\"name\":\"s5\",\"message\":\"\",\"addr\":\"127.0.0.1:9000\",\"status\":\"ok\"}]}"));
 		SettingActionsCreator.SetDataFromCenter(Json.Parse("{\"id\":9,\"username\":\"u9\",\"nickname\":\"\"}"));
 		var player = ((UserdbStore)App.stores["userdb"]).playerInfo;

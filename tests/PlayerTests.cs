@@ -34,8 +34,7 @@ public class PlayerTests : EngineTest
 				zip.GetEntry("constant.json.txt").Delete();
 				using (var w = new StreamWriter(zip.CreateEntry("constant.json.txt").Open())) w.Write(constant);
 			}
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		return (UserdbStore)App.stores["userdb"];
 	}
 
@@ -195,8 +194,7 @@ public class PlayerTests : EngineTest
 	{
 		Boot();
 		SettingActionsCreator.SetDataFromCenter(P("{\"id\":7,\"username\":\"u7\",\"nickname\":\"n7\"}"));
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(300);
+		PressStart(300);
 		var music = App.app.GetComponent<AudioSource>();
 		Assert.Equal((true, 1f), (music.isPlaying, music.volume));
 		SettingActionsCreator.MusicSwitch(new fsData(false));

@@ -22,8 +22,7 @@ public class StartTests : EngineTest
 	public void StartOfflineWithANewPlayerShowsTheTipAndAKnownPlayerReachesMain()
 	{
 		StartGame();
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		Assert.NotNull(Find("App/Tip"));
 		Assert.Equal(5, ((ConstantConfigStore)App.stores["config/constant"]).data.MAX_ENERGY);
 		Assert.Equal(3, ((LevelConfigStore)App.stores["config/levels"]).data.Count);
@@ -31,8 +30,7 @@ public class StartTests : EngineTest
 		var userdb = (UserdbStore)App.stores["userdb"];
 		SettingActionsCreator.SetDataFromCenter(Json.Parse("{\"id\":7,\"username\":\"u7\",\"nickname\":\"n7\"}"));
 		Assert.Equal(7, userdb.playerInfo.id);
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(300);
+		PressStart(300);
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 		Assert.Contains(Find("App/Main").GetComponentsInChildren<MonoBehaviour>(), c => c.GetType().Name == "MainViewLogic");
 	}
@@ -42,8 +40,7 @@ public class StartTests : EngineTest
 	{
 		StartGame();
 		File.Delete(Path.Combine(Application.streamingAssetsPath, "Android", "configs"));
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		Store store;
 		Assert.False(App.stores.TryGetStore("config/constant", out store));
 		Assert.NotNull(Find("App/QuitAppConfirm"));
@@ -53,23 +50,20 @@ public class StartTests : EngineTest
 	public void ASavedProfileSurvivesARestartAndADamagedDataKeyWipesTheSaves()
 	{
 		StartGame();
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		SettingActionsCreator.SetDataFromCenter(Json.Parse("{\"id\":7,\"username\":\"u7\",\"nickname\":\"n7\"}"));
 		Engine.Frame();
 
 		Restart();
 		StartGame();
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		Assert.Equal(7, ((UserdbStore)App.stores["userdb"]).playerInfo.id);
 
 		PlayerPrefs.SetString("DataKey", "0123456789abcdefdamaged");
 		Restart();
 		StartGame();
 		Assert.Empty(Directory.GetFiles(Application.persistentDataPath));
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		Assert.Equal(0, ((UserdbStore)App.stores["userdb"]).playerInfo.id);
 	}
 
@@ -77,8 +71,7 @@ public class StartTests : EngineTest
 	public void TheTestLevelSceneLoadsItsLevelFromResourcesAndPushesTheLevelScreen()
 	{
 		StartGame();
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 		SceneManager.LoadSceneAsync("LevelTest", LoadSceneMode.Single);
 		Engine.Frames(30);
 		Assert.Equal(0, ((LevelConfigStore)App.stores["config/levels"]).data[0].level);

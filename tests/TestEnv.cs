@@ -50,6 +50,15 @@ public abstract class EngineTest : IDisposable
 		Engine.Frames(frames);
 	}
 
+	/// <summary>
+	/// Presses the Login screen's Start and runs the frames the start takes.
+	/// </summary>
+	protected static void PressStart(int frames = 120)
+	{
+		Find("App/Login/StartButton").SendMessage("OnClick");
+		Engine.Frames(frames);
+	}
+
 	protected static GameObject Find(string path)
 	{
 		return Host.FindPath(path);

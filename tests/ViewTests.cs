@@ -39,8 +39,7 @@ public class ViewTests : EngineTest
 	void StartWithSettings()
 	{
 		StartGame();
-		Find("App/Login/StartButton").SendMessage("OnClick");
-		Engine.Frames(120);
+		PressStart();
 	}
 
 	static string Actives(IEnumerable<GameObject> gos) => string.Concat(gos.Select(g => g.activeSelf ? "1" : "0"));
