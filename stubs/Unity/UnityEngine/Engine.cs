@@ -32,6 +32,7 @@ namespace UnityEngine
                 if (!mb.started && mb.live && !mb.m_destroyed) { mb.started = true; Send(mb, "Start"); }
             foreach (var mb in snapshot)
                 if (mb.started && mb.live && !mb.m_destroyed) Send(mb, "Update");
+            SceneManagement.SceneManager.RunPending();
             RunInvokes();
             coroutines.RemoveAll(c => c.done);
             foreach (var c in coroutines.ToArray())

@@ -19,13 +19,11 @@ namespace UnityEngine.SceneManagement
         static readonly List<(string name, Action build)> scenes = new();
         static readonly Queue<(int index, AsyncOperation op)> pending = new();
         static Scene active = new Scene { name = "", buildIndex = -1 };
-        static Loader loader;
-        static bool scheduled;
         static int requestFrame;
 
         static SceneManager()
         {
-            Engine.Resetting += () => { scenes.Clear(); pending.Clear(); scheduled = false; active = new Scene { name = "", buildIndex = -1 }; };
+            Engine.Resetting += () => { scenes.Clear(); pending.Clear(); active = new Scene { name = "", buildIndex = -1 }; };
         }
 
         public static void Register(string name, Action build) => scenes.Add((name, build));
@@ -52,15 +50,15 @@ namespace UnityEngine.SceneManagement
             var op = new AsyncOperation();
             pending.Enqueue((index, op));
             requestFrame = Time.frameCount;
-            if (loader is null || loader.m_destroyed) loader = GameObject.CreateAsset("SceneManager").AddComponent<Loader>();
-            if (!scheduled) { scheduled = true; Engine.Invoke(loader, "Run", 0f); }
             return op;
         }
 
-        static void Run()
+        /// <summary>
+        /// Called by the frame loop: loads what was asked for before this frame.
+        /// </summary>
+        internal static void RunPending()
         {
-            if (Time.frameCount == requestFrame) { Engine.Invoke(loader, "Run", 0f); return; }
-            scheduled = false;
+            if (Time.frameCount == requestFrame) return;
             while (pending.Count > 0)
             {
                 var (index, op) = pending.Dequeue();
@@ -71,11 +69,6 @@ namespace UnityEngine.SceneManagement
                 op.progress = 1f;
                 op.isDone = true;
             }
-        }
-
-        sealed class Loader : MonoBehaviour
-        {
-            void Run() => SceneManager.Run();
         }
     }
 }
