@@ -229,13 +229,6 @@ public class PlayerTests : EngineTest
 		Assert.Equal((3, 120, 40, 3, 1), (player.levels[1].stars, player.levels[1].score, player.coin, player.stars, player.completedLevel));
 	}
 
-	static bool Until(Func<bool> done)
-	{
-		var end = DateTime.UtcNow.AddSeconds(10);
-		while (!done() && DateTime.UtcNow < end) { Engine.Frame(); Thread.Sleep(5); }
-		return done();
-	}
-
 	[Fact]
 	public void AnAppliedUpdateKeepsTheAnalyticsAndWeChatKeysInTheClientInfoItWrites()
 	{

@@ -38,13 +38,6 @@ public class ServerTests : EngineTest
 		lock (servers.Log) return Regex.Matches(log.ToString(), Regex.Escape(text)).Count;
 	}
 
-	static bool Until(Func<bool> done, double seconds = 10)
-	{
-		var end = DateTime.UtcNow.AddSeconds(seconds);
-		while (!done() && DateTime.UtcNow < end) { Engine.Frame(); Thread.Sleep(5); }
-		return done();
-	}
-
 	static string Text(string path) => Find(path)?.GetComponent<UILabel>().text;
 	static void Click(string path) => Find(path).SendMessage("OnClick");
 	static bool InMain() => SceneManager.GetActiveScene().name == "Main";

@@ -59,6 +59,17 @@ public abstract class EngineTest : IDisposable
 		Engine.Frames(frames);
 	}
 
+	/// <summary>
+	/// Runs frames in real time until the condition holds (server replies arrive on their own
+	/// threads), for at most the given seconds.
+	/// </summary>
+	protected static bool Until(Func<bool> done, double seconds = 10)
+	{
+		var end = DateTime.UtcNow.AddSeconds(seconds);
+		while (!done() && DateTime.UtcNow < end) { Engine.Frame(); System.Threading.Thread.Sleep(5); }
+		return done();
+	}
+
 	protected static GameObject Find(string path)
 	{
 		return Host.FindPath(path);
