@@ -75,6 +75,11 @@ public class NavigationTests : EngineTest
 		Engine.Frames(15);
 		Assert.Null(Screen("A"));
 		Assert.Same(Screen("Login"), Screen("C").parent);
+
+		bool ran = false;
+		App.OnNextUpdate(() => App.OnNextUpdate(() => ran = true));
+		Engine.Frames(2);
+		Assert.True(ran);
 	}
 
 	[Fact]

@@ -126,6 +126,9 @@ public class ScreenViewTests : EngineTest
 		Assert.InRange(innerWidget.alpha, 0.3f, 0.7f);
 		Engine.Frames(7);
 		Assert.Equal((0f, 0f), (outerWidget.alpha, innerWidget.alpha));
+		UnityEngine.Object.Destroy(outerGo);
+		Engine.Frame();
+		Assert.Equal(1f, hammer.alpha);
 	}
 
 	static EventDelegate Run(MonoBehaviour command) => new EventDelegate(command, "Perform");

@@ -324,6 +324,12 @@ public class ViewTests : EngineTest
 		}
 		Engine.Frames(2);
 		Assert.Equal(rest, camera.transform.localPosition);
+		App.ShakeCamera(30, 8, 0);
+		App.ShakeCamera(10, 1, 0);
+		Engine.Frames(3);
+		App.ShakeCamera(10, 1, 0);
+		Engine.Frames(10);
+		Assert.Equal(rest, camera.transform.localPosition);
 
 		App.ShakeCamera(30, 2, 0.5f);
 		Engine.Frames(5);

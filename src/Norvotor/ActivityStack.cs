@@ -51,7 +51,8 @@ namespace Norvotor
 				if (App.app.autoStart) {
 					SpawnActivity (new ActivityRequest (App.app.mainActivity), null);
 				} else {
-					var activity = _root.GetComponent<Activity> () ?? _root.AddComponent<Activity> ();
+					var activity = _root.GetComponent<Activity> ();
+					if (activity == null) activity = _root.AddComponent<Activity> ();
 					activity.gameObject.SetActive (true);
 					_stack.Push (activity);
 				}
@@ -112,7 +113,8 @@ namespace Norvotor
 				GameObject prefab = req.prefab;
 				DevHelpers.Invariant (prefab, "Cannot find prefab for activity " + req.name);
 				go = Go.Create (req.prefab);
-				activity = go.GetComponent<Activity> () ?? 	go.AddComponent<Activity> ();
+				activity = go.GetComponent<Activity> ();
+				if (activity == null) activity = go.AddComponent<Activity> ();
 			} else {
 				IPromise<GameObject> promise = _assets.LoadPrefab (req.name);
 				yield return promise;
@@ -120,7 +122,8 @@ namespace Norvotor
 				GameObject prefab = promise.result;
 				DevHelpers.Invariant (prefab, "Cannot find prefab for activity " + req.name);
 				go = Go.Create (prefab);
-				activity = go.GetComponent<Activity> () ?? 	go.AddComponent<Activity> ();
+				activity = go.GetComponent<Activity> ();
+				if (activity == null) activity = go.AddComponent<Activity> ();
 			}
 				
 			go.name = req.name;
@@ -143,7 +146,8 @@ namespace Norvotor
 			var root = activity.isRoot ? null : _root;
 			var anchorTarget = activity.anchorRoot ? _root : null;
 			if (root != null || anchorTarget != null) {
-				var panel = go.GetComponent<UIPanel> () ?? go.AddComponent<UIPanel> ();
+				var panel = go.GetComponent<UIPanel> ();
+				if (panel == null) panel = go.AddComponent<UIPanel> ();
 				if (root != null) {
 					// Each activity can have 99 panels as children.
 					int depth = _stack.Count * 2 * MAX_DEPTH_IN_PANEL;
@@ -313,7 +317,8 @@ namespace Norvotor
 					go.layer = activity.gameObject.layer;
 				}
 				Go.AddTo (go, activity.gameObject);
-				view = go.GetComponent<BackdropView> () ?? go.AddComponent<BackdropView> ();
+				view = go.GetComponent<BackdropView> ();
+				if (view == null) view = go.AddComponent<BackdropView> ();
 				activity.backdropView = view;
 			}
 			view.anchorTarget = _root;

@@ -22,7 +22,7 @@ public class App : MonoBehaviour
     /// </summary>
     public static TDGAAccount tdAccount = null;
     /// <summary>
-    /// Holds actions queued by OnNextUpdate. Update runs them once and then clears the whole list.
+    /// Holds actions queued by OnNextUpdate. Update clears the whole list and then runs them once.
     /// </summary>
     private event Action _nextUpdate;
 
@@ -170,6 +170,7 @@ public class App : MonoBehaviour
     private Dispatcher _sceneDispatcher;
     private StoreRegistrar _sceneStores;
     private bool _isQuitting;
+    private Coroutine _volumnChange;
 
     /// <summary>
     /// Destroys the loading view first because it survives scene loads. Leaving it would keep a
@@ -392,7 +393,7 @@ public class App : MonoBehaviour
         serverDict["servers"] = new fsData(servers);
         SettingActionsCreator.SetDataFromCenter(serverData);
 
-        Dictionary<string, fsData> firstServer = servers[0].AsDictionary;
+        Dictionary<string, fsData> firstServer = servers.Count > 0 ? servers[0].AsDictionary : null;
         if (firstServer != null && firstServer.ContainsKey("addr") && !string.IsNullOrEmpty(firstServer["addr"].AsString)) {
             string addr = firstServer["addr"].AsString;
             string[] values = addr.Split(':');
@@ -482,12 +483,14 @@ public class App : MonoBehaviour
     }
 
     /// <summary>
-    /// Actions queued from inside a running action are cleared along with the others and never run.
+    /// The list is taken and cleared before it runs, so actions queued from inside a running action
+    /// run on the next update, and an action that throws is not run again.
     /// </summary>
     private void Update() {
         if (_nextUpdate != null) {
-            _nextUpdate();
+            Action actions = _nextUpdate;
             _nextUpdate = null;
+            actions();
         }
     }
 
@@ -552,14 +555,21 @@ public class App : MonoBehaviour
             if (!bgmSource.isPlaying) {
                 bgmSource.Play();
             }
-            StartCoroutine(VolumnChangeCoroutine(bgmSource, 1.0f));
+            // A fade still running is stopped first, so only the newest one sets the volume.
+            if (_volumnChange != null) {
+                StopCoroutine(_volumnChange);
+            }
+            _volumnChange = StartCoroutine(VolumnChangeCoroutine(bgmSource, 1.0f));
         }
     }
 
     public void StopBGM() {
         AudioSource bgmSource = gameObject.GetComponent<AudioSource>();
         if (bgmSource != null) {
-            StartCoroutine(VolumnChangeCoroutine(bgmSource, 0.0f));
+            if (_volumnChange != null) {
+                StopCoroutine(_volumnChange);
+            }
+            _volumnChange = StartCoroutine(VolumnChangeCoroutine(bgmSource, 0.0f));
         }
     }
 

@@ -40,7 +40,8 @@ namespace Norvotor
 					gameObject.AddComponent<BoxCollider>();
                 }
 
-                var widget1 = gameObject.GetComponent<UIWidget>() ?? gameObject.AddComponent<UIWidget>();
+                var widget1 = gameObject.GetComponent<UIWidget>();
+                if (widget1 == null) widget1 = gameObject.AddComponent<UIWidget>();
                 widget1.depth = depth;
                 
                 if (anchorTarget != null)

@@ -12,14 +12,16 @@ namespace Norvotor {
     public static T Set(GameObject go, T data) {
       // Get and Set both add the component when it is missing, so Get never returns null for the
       // slot, only the default of T.
-      var access = go.GetComponent<DataAccess<T>>() ?? go.AddComponent<DataAccess<T>>();
+      var access = go.GetComponent<DataAccess<T>>();
+      if (access == null) access = go.AddComponent<DataAccess<T>>();
       access.data = data;
       return data;
     }
     
     public static T Get(GameObject go) {
       // Get returns default(T) until Set has been called; for example, IntAccess gives 0.
-      var access = go.GetComponent<DataAccess<T>>() ?? go.AddComponent<DataAccess<T>>();
+      var access = go.GetComponent<DataAccess<T>>();
+      if (access == null) access = go.AddComponent<DataAccess<T>>();
       return access.data;
     }
   }
@@ -46,7 +48,8 @@ namespace Norvotor {
     }
     
     public static fsData Merge(GameObject go, fsData fromData) {
-      var access = go.GetComponent<JsonAccess>() ?? go.AddComponent<JsonAccess>();
+      var access = go.GetComponent<JsonAccess>();
+      if (access == null) access = go.AddComponent<JsonAccess>();
       // A null on either side is treated as fsData.Null before the merge.
       access.data = JsonHelpers.Merge( access.data ?? fsData.Null, fromData ?? fsData.Null );
       return access.data;

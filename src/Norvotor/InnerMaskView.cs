@@ -44,7 +44,8 @@ namespace Norvotor
 					gameObject.GetComponent<BoxCollider>().enabled = false;
                 }
 
-                var widget1 = gameObject.GetComponent<UIWidget>() ?? gameObject.AddComponent<UIWidget>();
+                var widget1 = gameObject.GetComponent<UIWidget>();
+                if (widget1 == null) widget1 = gameObject.AddComponent<UIWidget>();
                 widget1.depth = depth;
                 
                 if (anchorTarget != null)

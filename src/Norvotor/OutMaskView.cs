@@ -15,6 +15,7 @@ namespace Norvotor
 		public GameObject shuffleHight;
 		public GameObject forceswapHight;
     	private bool _initialized;
+    	private float _hammerAlpha;
     	
     	[HideInInspector]
     	public bool popActivityOnClick = true;
@@ -43,7 +44,8 @@ namespace Norvotor
 					gameObject.AddComponent<BoxCollider>();
                 }
 
-                var widget1 = gameObject.GetComponent<UIWidget>() ?? gameObject.AddComponent<UIWidget>();
+                var widget1 = gameObject.GetComponent<UIWidget>();
+                if (widget1 == null) widget1 = gameObject.AddComponent<UIWidget>();
                 widget1.depth = depth;
                 
                 if (anchorTarget != null)
@@ -73,7 +75,9 @@ namespace Norvotor
 			GameObject obj = NGUITools.AddChild(gameObject, hammerHight);
 
 			var t = hammerHight.GetComponent<UIWidget> ();
-			// This hides the original, not the copy, so only the copy is seen.
+			// This hides the original, not the copy, so only the copy is seen; OnDestroy shows the
+			// original again.
+			_hammerAlpha = t.alpha;
 			t.alpha = 0;
 
 			// The copy is placed at the original's world position so it lines up with it.
@@ -84,6 +88,14 @@ namespace Norvotor
 		public void WillDestroy()
         {
 			TweenAlpha.Begin(gameObject, fadeDuration, 0);
+		}
+
+		void OnDestroy()
+        {
+			if (hammerHight != null)
+            {
+				hammerHight.GetComponent<UIWidget> ().alpha = _hammerAlpha;
+			}
 		}
     }
 }

@@ -17,19 +17,20 @@ namespace Norvotor
 		public float defaultSpeed = 0;
 
 		private Vector3 _rememberPosition;
-		private bool _isPlaying = false;
+		private int _playing = 0;
 
 		/// <summary>
-		/// Adds the component when it is missing, so a shake can be started on any object. Note
-		/// that ?? on a Unity object skips Unity's destroyed-object null check.
+		/// Adds the component when it is missing, so a shake can be started on any object.
 		/// </summary>
 		public static void Shake(GameObject go, float intensity, int count, float speed){
-			var animator = go.GetComponent<ShakeGameObjectAnimator>() ?? go.AddComponent<ShakeGameObjectAnimator>();
+			var animator = go.GetComponent<ShakeGameObjectAnimator>();
+			if (animator == null) animator = go.AddComponent<ShakeGameObjectAnimator>();
 			animator.Play(intensity, count, speed);
 		}
 
 		public static void Shake(GameObject go){
-			var animimator = go.GetComponent<ShakeGameObjectAnimator>() ?? go.AddComponent<ShakeGameObjectAnimator>();
+			var animimator = go.GetComponent<ShakeGameObjectAnimator>();
+			if (animimator == null) animimator = go.AddComponent<ShakeGameObjectAnimator>();
 			animimator.Play();
 		}
 		
@@ -44,7 +45,7 @@ namespace Norvotor
 		/// return to the original rest position, not to a shaken position.
 		/// </summary>
 		public void Play() {
-			if(!_isPlaying) {
+			if(_playing == 0) {
 				_rememberPosition = this.transform.localPosition;
 			}
 
@@ -52,7 +53,7 @@ namespace Norvotor
 		}
 
 		public void Play(float intensity, int count, float speed) {
-			if(!_isPlaying) {
+			if(_playing == 0) {
 				_rememberPosition = this.transform.localPosition;
 			}
 
@@ -60,7 +61,7 @@ namespace Norvotor
 		}
 		
 		IEnumerator DoShake (float intensity, int count, float speed) {
-			_isPlaying = true;
+			_playing++;
 
 			// Intensity drops by the same amount each time: 30 over 6 shakes gives offsets of 30,
 			// 25, 20, 15, 10, 5. A count of 0 gives a step of Infinity, but the loop body never
@@ -86,9 +87,8 @@ namespace Norvotor
 			// The return is a zero-length tween, not a direct assignment, so it replaces any
 			// TweenPosition that is still running.
 			TweenPosition.Begin(this.gameObject, 0, _rememberPosition);
-			// When two shakes overlap, the first one to finish clears this flag while the other is
-			// still moving the object.
-			_isPlaying = false;
+			// Counts the shakes still running, so overlapping shakes keep the first rest position.
+			_playing--;
 		}
 	}
 
