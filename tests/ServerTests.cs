@@ -240,6 +240,11 @@ public class ServerTests : EngineTest
 		Assert.Equal(1, Player.completedLevel);
 		Assert.Equal(500, Player.levels[1].score);
 		Assert.Equal(2, Player.finishGuide[1]);
+
+		Store<LogStore>("userEvents").Append(Json.Parse("{\"e\":\"buyItem\",\"a\":{\"id\":\"three\",\"n\":1}}"));
+		Sync();
+		Assert.Equal(1, Count(",push -> 400"));
+		Assert.True(Store<LogStore>("userEvents").HasData());
 	}
 
 	[Fact]

@@ -45,6 +45,7 @@ public class StorageTests : EngineTest
 		var replayed = new List<long>();
 		log.ProcessAndDestroy(e => { replayed.Add(e.AsDictionary["n"].AsInt64); return replayed.Count < 1; });
 		Assert.Equal(new long[] { 1 }, replayed);
+		Assert.Throws<System.FormatException>(() => log.ProcessAndDestroy(e => throw new System.FormatException()));
 		replayed.Clear();
 		log.ProcessAndDestroy(e => { replayed.Add(e.AsDictionary["n"].AsInt64); return true; });
 		Assert.Equal(new long[] { 1, 2 }, replayed);

@@ -463,7 +463,7 @@ namespace Norvotor
                         {
                             // Already connected: push the queued events, then pull, without
                             // connecting or authorizing again.
-                            PushData(new ReceiveCallback(PushDataThenPullCallback), new SendCallback(PushDataSendCallback),null);
+                            PushData(new ReceiveCallback(PushDataThenPullCallback), new SendCallback(PushDataSendThenPullCallback),null);
                         }
 
                         break;
@@ -665,11 +665,10 @@ namespace Norvotor
             }
             else
             {
-                // On any non-push reply the remaining batches are dropped, not written back to the
-                // log.
-                offlineEvents.Clear();
+                // On any non-push reply the remaining batches go back to the log; 409 and 410 then
+                // wipe it with the rest of the local player data and trigger a full pull.
+                RestoreOfflineEvents();
 
-                // 409 and 410 both wipe local player data and trigger a full pull.
                 if (type.Equals("409"))
                 {
                     ClearPlayerData();
@@ -684,7 +683,7 @@ namespace Norvotor
                 else
                 {
                     App.networkState = NetworkState.Online;
-                    Sychronized(true);
+                    Sychronized(false);
                 }
             }
         }
@@ -715,7 +714,7 @@ namespace Norvotor
             }
             else
             {
-                offlineEvents.Clear();
+                RestoreOfflineEvents();
 
                 if (type.Equals("409"))
                 {

@@ -54,25 +54,30 @@ namespace Norvotor
 				_writer.Close();
 
 				bool completed = true;
-				using ( var stream = new StreamReader( _path ) ) {
-					string s;
-					while ( ( s = stream.ReadLine() ) != null )
-					{
-
-						// Lines that are not Base64 or fail to decrypt are skipped and do not stop
-						// the replay.
-						if ( XXTEA.IsBase64Character( s ) && XXTEA.DecryptBase64String( s, key ) != null )
+				try {
+					using ( var stream = new StreamReader( _path ) ) {
+						string s;
+						while ( ( s = stream.ReadLine() ) != null )
 						{
-							var json = XXTEA.DecryptBase64StringToString( s, key );
-							var data = Json.Parse<T>( json );
-							if ( !onEach( data ) ) { completed = false; break; }
+
+							// Lines that are not Base64 or fail to decrypt are skipped and do not stop
+							// the replay.
+							if ( XXTEA.IsBase64Character( s ) && XXTEA.DecryptBase64String( s, key ) != null )
+							{
+								var json = XXTEA.DecryptBase64StringToString( s, key );
+								var data = Json.Parse<T>( json );
+								if ( !onEach( data ) ) { completed = false; break; }
+							}
 						}
 					}
+				} catch {
+					completed = false;
+					throw;
+				} finally {
+					// After a full replay the file is reopened empty. After an early stop or an
+					// exception it is reopened for append, so every line is kept, processed or not.
+					_writer = new StreamWriter( _path, !completed );
 				}
-
-				// After a full replay the file is reopened empty. After an early stop it is
-				// reopened for append, so every line is kept, processed or not.
-				_writer = new StreamWriter( _path, !completed );
 			}
 		}
 
