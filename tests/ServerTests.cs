@@ -134,6 +134,9 @@ public class ServerTests : EngineTest
 		Click("App/Login/Download/DownloadCancelButton");
 		Assert.False(Find("App/Login/Download").activeSelf);
 		Assert.True(Find(StartButton).activeSelf);
+		var refused = WELTEZA.AssetBundleManager.api.Get("/nosuch");
+		Assert.True(Until(() => refused.rejected));
+		Assert.True(((Callavik.Center.APIException)refused.error).TestCode("404"));
 
 		servers.Dispose();
 		Restart();

@@ -39,11 +39,18 @@ public class StartTests : EngineTest
 	public void AMissingConfigBundleLeavesTheConfigsUnregisteredAndAsksToQuit()
 	{
 		StartGame();
-		File.Delete(Path.Combine(Application.streamingAssetsPath, "Android", "configs"));
+		var configs = Path.Combine(Application.streamingAssetsPath, "Android", "configs");
+		File.Move(configs, configs + ".away");
 		PressStart();
 		Store store;
 		Assert.False(App.stores.TryGetStore("config/constant", out store));
 		Assert.NotNull(Find("App/QuitAppConfirm"));
+
+		// Once the bundle is back, asking for it again reads it again.
+		File.Move(configs + ".away", configs);
+		var again = WELTEZA.AssetBundleManager.loader.LoadAsset<TextAsset>("configs", "constant.json");
+		Engine.Frames(5);
+		Assert.True(again.resolved);
 	}
 
 	[Fact]

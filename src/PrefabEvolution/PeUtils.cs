@@ -56,7 +56,7 @@ namespace PrefabEvolution
     {
         public static T Create<T>() where T : class, new()
         {
-            T st = default(T);
+            T st = new T();
             return st;
         }
 

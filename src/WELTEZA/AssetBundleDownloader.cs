@@ -138,7 +138,7 @@ namespace WELTEZA
 		{
 			if (update.updateList != null && update.updateList.Length > 0)
 			{
-				var prefix = update.clientInfo.PickDownloadUrl() + "/android/" + update.clientInfo.release;
+				var prefix = update.clientInfo.PickDownloadUrl() + "/" + AssetBundleUtility.GetPlatformName().ToLower() + "/" + update.clientInfo.release;
 
 				while (update.MoveNext())
 				{
@@ -157,6 +157,7 @@ namespace WELTEZA
                     if (www.error != null)
                     {
                         var error = new AssetBundleDownloadException(currentFile.name, www.error);
+                        www.Dispose();
                         update.Fail(error);
                         promise.Reject(error);
                         yield break;
@@ -165,6 +166,7 @@ namespace WELTEZA
                     if (www.bytesDownloaded != currentFile.size)
                     {
                         var error = new AssetBundleDownloadException(currentFile.name, "checksum unmatch");
+                        www.Dispose();
                         update.Fail(error);
                         promise.Reject(error);
                         yield break;
@@ -173,9 +175,11 @@ namespace WELTEZA
 					try
 					{
 						_storage.Write(currentFile.name, www.bytes);
+						www.Dispose();
 					}
 					catch (Exception ex)
 					{
+						www.Dispose();
 						update.Fail(ex);
 						promise.Reject(ex);
 						yield break;

@@ -334,7 +334,7 @@ namespace WELTEZA
 		{
 			AssetBundleRef abRef;
 
-			if (_refs.TryGetValue(bundleName, out abRef))
+			if (_refs.TryGetValue(bundleName, out abRef) && !abRef.promise.rejected)
 			{
 				abRef.count += 1;
 				if (enableDebug)
@@ -373,7 +373,7 @@ namespace WELTEZA
 		{
 			var abName = "prefabs/area" + id;
 			var clientInfo = AssetBundleManager.downloader.clientInfo;
-			var url = clientInfo.PickDownloadUrl() + "/android/" + clientInfo.release + "/" + abName;
+			var url = clientInfo.PickDownloadUrl() + "/" + AssetBundleUtility.GetPlatformName().ToLower() + "/" + clientInfo.release + "/" + abName;
 
 			var www = new WWW(url);
 			while (!www.isDone)
@@ -391,10 +391,12 @@ namespace WELTEZA
 				{
 					onError(www.error);
 				}
+				www.Dispose();
 				yield break;
 			}
 
 			AssetBundleManager.loader.storage.Write(abName, www.bytes);
+			www.Dispose();
 			if (progress != null)
 			{
 				progress(0.95f);

@@ -62,8 +62,16 @@ namespace WELTEZA
 
 			UnityEngine.Object.DontDestroyOnLoad(go);
 
-			 loader = go.GetComponent<AssetBundleLoader>() ?? go.AddComponent<AssetBundleLoader>();
-			downloader = go.GetComponent<AssetBundleDownloader>() ?? go.AddComponent<AssetBundleDownloader>();
+			 loader = go.GetComponent<AssetBundleLoader>();
+			if (loader == null)
+			{
+				loader = go.AddComponent<AssetBundleLoader>();
+			}
+			downloader = go.GetComponent<AssetBundleDownloader>();
+			if (downloader == null)
+			{
+				downloader = go.AddComponent<AssetBundleDownloader>();
+			}
 
 
 			var loaderInitPromise = CoroutineScheduler.Run(loader.Initialize());

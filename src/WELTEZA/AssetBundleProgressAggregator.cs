@@ -22,9 +22,9 @@ namespace WELTEZA
 			if (deltaProgress > 0)
 			{
 				_progressArray [index] = progress;
+				_totalProgress += deltaProgress / _progressArray.Length;
 			}
 
-			_totalProgress += deltaProgress / _progressArray.Length;
 			_callback (_totalProgress);
 			return _totalProgress;
 		}

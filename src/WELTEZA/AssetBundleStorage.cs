@@ -89,11 +89,13 @@ namespace WELTEZA
             if (www.error != null)
             {
                 Debug.LogError(string.Format("Download {0} failed: {1}", name, www.error));
+                www.Dispose();
                 promise.Reject(new AssetBundleNotFoundException(name));
                 yield break;
             }
 
             var req = AssetBundle.LoadFromMemoryAsync(www.bytes);
+            www.Dispose();
 
             while (!req.isDone)
             {
@@ -163,12 +165,14 @@ namespace WELTEZA
             if (www.error != null)
             {
                 Debug.LogError(string.Format("Download {0} failed: {1}", name, www.error));
+                www.Dispose();
                 promise.Reject(new AssetBundleNotFoundException(name));
                 yield break;
             }
 
             progress.InvokeIgnoreException(1);
             promise.Resolve(www.bytes);
+            www.Dispose();
         }
 
         public void Write(string name, byte[] binary)

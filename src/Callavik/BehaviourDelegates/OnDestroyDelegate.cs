@@ -14,16 +14,18 @@ namespace Callavik.BehaviourDelegates
         /// </summary>
         public static Action On(GameObject go, Action handler)
         {
-            var del = go.GetComponent<OnDestroyDelegate>() ??
-                go.AddComponent<OnDestroyDelegate>();
+            var del = go.GetComponent<OnDestroyDelegate>();
+            if (del == null)
+                del = go.AddComponent<OnDestroyDelegate>();
             del.Handlers += handler;
             return handler;
         }
 
         public static Action Off(GameObject go, Action handler)
         {
-            var del = go.GetComponent<OnDestroyDelegate>() ??
-                go.AddComponent<OnDestroyDelegate>();
+            var del = go.GetComponent<OnDestroyDelegate>();
+            if (del == null)
+                del = go.AddComponent<OnDestroyDelegate>();
             del.Handlers -= handler;
             return handler;
         }

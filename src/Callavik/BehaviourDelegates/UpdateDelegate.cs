@@ -15,16 +15,18 @@ namespace Callavik.BehaviourDelegates
         /// </summary>
         public static Action On(GameObject go, Action handler)
         {
-            var del = go.GetComponent<UpdateDelegate>() ??
-                go.AddComponent<UpdateDelegate>();
+            var del = go.GetComponent<UpdateDelegate>();
+            if (del == null)
+                del = go.AddComponent<UpdateDelegate>();
             del.Handlers += handler;
             return handler;
         }
 
         public static Action Off(GameObject go, Action handler)
         {
-            var del = go.GetComponent<UpdateDelegate>() ??
-                go.AddComponent<UpdateDelegate>();
+            var del = go.GetComponent<UpdateDelegate>();
+            if (del == null)
+                del = go.AddComponent<UpdateDelegate>();
             del.Handlers -= handler;
             return handler;
         }

@@ -111,7 +111,7 @@ namespace Callavik.Center
 
         public bool TestCode(string code)
         {
-            return this.ToString().StartsWith(
+            return this.Message.StartsWith(
                 code, StringComparison.Ordinal);
         }
     }

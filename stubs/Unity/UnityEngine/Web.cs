@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task task;
@@ -58,6 +58,9 @@ namespace UnityEngine
         public byte[] bytes { get { task.Wait(); return data ?? Array.Empty<byte>(); } }
         public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
         public int bytesDownloaded => task.IsCompleted ? bytes.Length : 0;
+
+        // Unity frees the request here; the stand-in holds nothing that needs freeing.
+        public void Dispose() { }
 
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
     }
