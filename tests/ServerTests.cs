@@ -218,7 +218,8 @@ public class ServerTests : EngineTest
 		Assert.Empty(Store<MailsStore>("mails").data.system);
 
 		servers.Credit(10001, 30);
-		Assert.True(Until(() => Player.crystal == 30));
+		servers.Credit(10001, 5);
+		Assert.True(Until(() => Player.crystal == 35));
 	}
 
 	[Fact]
@@ -312,6 +313,32 @@ public class ServerTests : EngineTest
 		}
 		Assert.Equal(2, Count("POST /guests"));
 		Assert.Equal(3, Count("1,0 -> 200"));
+	}
+
+	[Fact]
+	public void FramesSplitOrJoinedAcrossReadsReachTheClientWholeAndASendReportsSuccess()
+	{
+		StartGame();
+		var peer = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		peer.Start();
+		App.network.Init("127.0.0.1", ((System.Net.IPEndPoint)peer.LocalEndpoint).Port);
+		App.network.ConnectAsync(null);
+		using var conn = peer.AcceptTcpClient();
+		var got = new List<string>();
+		NetworkClientHelper.Instance.receiveWillHandle += (sid, type, body) => got.Add(sid + "," + type + "," + Json.Generate(body));
+		bool? sent = null;
+		Assert.True(Until(() => App.network.isConnected));
+		App.network.AuthorizeAsync("token=t", (sid, type, body) => { }, (ok, sid, type, body) => sent = ok);
+		Assert.True(Until(() => sent == true));
+
+		byte[] Frame(string m) { var p = System.Text.Encoding.UTF8.GetBytes(m); return new[] { (byte)(p.Length >> 8), (byte)p.Length }.Concat(p).ToArray(); }
+		var frames = Frame("1,pull,{\"n\":\"字\"}").Concat(Frame("0,")).ToArray();
+		conn.GetStream().Write(frames, 0, 17);
+		Thread.Sleep(100);
+		conn.GetStream().Write(frames, 17, frames.Length - 17);
+		Assert.True(Until(() => got.Count == 2));
+		Assert.Equal(new[] { "1,pull,{\"n\":\"字\"}", "0,,{}" }, got);
+		peer.Stop();
 	}
 
 	[Fact]

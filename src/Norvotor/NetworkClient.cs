@@ -102,6 +102,8 @@
              public ushort targetLength;
              //消息缓冲
              public StringBuilder sb;
+             //跨读取的UTF-8解码
+             public Decoder decoder;
              //是否读过头
              public bool hasRead;
          }
@@ -437,6 +439,7 @@
              state.workSocket = clientSocket;
              state.buffer = buffer;
              state.sb = new StringBuilder();
+             state.decoder = Encoding.UTF8.GetDecoder();
              state.hasRead = false;
              state.currentLength = 0;
              state.targetLength = 0;//第一次接收的时候不知道长度
@@ -448,11 +451,12 @@
          private void ConnectTimeOutCallback(object sender) {
              var state = sender as ConnectStateObject;
              var socket = state.workSocket;
-             UnRegisterTimer(CONNECT_TIMER_ID, true);
+             // Whichever of the timeout and the connect result removes the timer reports, once.
+             var isFirst = UnRegisterTimer(CONNECT_TIMER_ID, true);
              if (debug)
                  Print("ConnectTimeOut");
              var connectCallback = state.connectCallback;
-             if (connectCallback != null) {
+             if (connectCallback != null && isFirst) {
                  var e = new NetworkClientEvent(
                              connectCallback,
                              socket.Connected
@@ -464,11 +468,11 @@
          private void DisConnectTimeOutCallback(object sender) {
              var state = sender as DisConnectStateObject;
              var socket = state.workSocket;
-             UnRegisterTimer(DISCONNECT_TIMER_ID, true);
+             var isFirst = UnRegisterTimer(DISCONNECT_TIMER_ID, true);
              if (debug)
                  Print("DisConnectTimeOut");
              var disConnectCallback = state.disConnectCallback;
-             if (disConnectCallback != null)
+             if (disConnectCallback != null && isFirst)
              {
                  var e = new NetworkClientEvent(
                              disConnectCallback,
@@ -526,12 +530,13 @@
                      Print(String.Format("Connect: {0}", ex.Message));
              }
              // The timer is cancelled before the result is reported, so the connect callback is
-             // not queued again on timeout when connect already finished.
-             UnRegisterTimer(CONNECT_TIMER_ID, false);
+             // not queued again on timeout when connect already finished; after a timeout has
+             // reported, the late result is not reported again.
+             var isFirst = UnRegisterTimer(CONNECT_TIMER_ID, false);
              if (debug)
                  Print(String.Format("Connnect: {0}", isConnected));
              var connectCallback = state.connectCallback;
-             if (connectCallback != null)
+             if (connectCallback != null && isFirst)
              {
                  var e = new NetworkClientEvent(
                              connectCallback,
@@ -555,11 +560,11 @@
                  if (debug)
                      Print(String.Format("DisConnect: {0}", ex.Message));
              }
-             UnRegisterTimer(DISCONNECT_TIMER_ID, false);
+             var isFirst = UnRegisterTimer(DISCONNECT_TIMER_ID, false);
              if (debug)
                  Print(String.Format("DisConnnect: {0}", !isConnected));
              var disConnectCallback = state.disConnectCallback;
-             if (disConnectCallback != null)
+             if (disConnectCallback != null && isFirst)
              {
                  var e = new NetworkClientEvent(
                              disConnectCallback,
@@ -587,6 +592,19 @@
                  string body = state.body;
                  if (debug)
                      Print(String.Format("Send: {0},{1},{2}", sid, type, sid == AUTHORIZE_SID ? "***" : body));
+                 // A completed send is reported through the main-loop queue, as the synchronous
+                 // Send reports it.
+                 var sendCallback = state.sendCallback;
+                 if (sendCallback != null) {
+                     var e = new NetworkClientEvent(
+                                 sendCallback,
+                                 true,
+                                 sid,
+                                 type,
+                                 sid == AUTHORIZE_SID ? new fsData(body) : Json.Parse(body)
+                             );
+                     NetworkClientHelper.Instance.QueueEvent(e);
+                 }
              }
          }
 
@@ -607,38 +625,48 @@
              }
              if (count > 0) {
                  int start = 0;
-                 if (!state.hasRead) {
-                     state.hasRead = true;
-                     start = EXTRA_BYTE_SIZE;
-                     state.targetLength = SwitchEndian(BitConverter.ToUInt16(state.buffer, 0));
+                 // One read may end one message and begin the next, so each message in it is taken
+                 // in turn; the prefix itself may also be split across two reads.
+                 while (start < count) {
+                     if (!state.hasRead) {
+                         state.targetLength = (ushort)((state.targetLength << 8) | state.buffer[start++]);
+                         if (++state.currentLength < EXTRA_BYTE_SIZE)
+                             continue;
+                         state.hasRead = true;
+                         state.currentLength = 0;
+                     }
+                     // The decoder keeps a multi-byte UTF-8 character split across two reads until
+                     // its last byte arrives.
+                     int length = Math.Min(count - start, state.targetLength - state.currentLength);
+                     var chars = new char[state.decoder.GetCharCount(state.buffer, start, length)];
+                     state.decoder.GetChars(state.buffer, start, length, chars, 0);
+                     state.sb.Append(chars);
+                     state.currentLength += (ushort)length;
+                     start += length;
+                     if (state.currentLength >= state.targetLength) {
+                         string message = state.sb.ToString();
+                         if (debug)
+                             Print(String.Format("Receive: {0}", message));
+                         int sid;
+                         string type;
+                         fsData body;
+                         GetPayload(message, out sid, out type, out body);
+                         // A reply cancels its timeout and takes its callback, so each sid is answered
+                         // once. Pushes with sid 0 are queued even when no callback is registered.
+                         UnRegisterTimer(sid, false);
+                         var callback = UnRegisterCallback(sid);
+                         var isPush = sid == PUSH_SID;
+                         var e = new NetworkClientEvent(callback, sid, type, body, isPush);
+                         NetworkClientHelper.Instance.QueueEvent(e);
+                         state.hasRead = false;
+                         state.currentLength = 0;
+                         state.targetLength = 0;
+                         state.sb.Length = 0;
+                     }
                  }
-                 // Each chunk is decoded separately, so a multi-byte UTF-8 character split across
-                 // two reads will decode wrongly. Bytes from the next message that land in the
-                 // same read are also counted into this one.
-                 state.sb.Append(Encoding.UTF8.GetString(state.buffer, start, count - start));
-                 state.currentLength += (ushort)(count - start);
-                 if (state.currentLength < state.targetLength) {
-                     socket.BeginReceive(state.buffer, 0, state.buffer.Length, SocketFlags.None, ReceiveCallback, state);
-                 }
-                 else {
-                     // The next receive is armed before the message is handled, so server pushes
-                     // keep arriving.
-                     ReceiveAsync();
-                     string message = state.sb.ToString();
-                     if (debug)
-                         Print(String.Format("Receive: {0}", message));
-                     int sid;
-                     string type;
-                     fsData body;
-                     GetPayload(message, out sid, out type, out body);
-                     // A reply cancels its timeout and takes its callback, so each sid is answered
-                     // once. Pushes with sid 0 are queued even when no callback is registered.
-                     UnRegisterTimer(sid, false);
-                     var callback = UnRegisterCallback(sid);
-                     var isPush = sid == PUSH_SID;
-                     var e = new NetworkClientEvent(callback, sid, type, body, isPush);
-                     NetworkClientHelper.Instance.QueueEvent(e);
-                 }
+                 // The next receive is armed once every byte of this read is taken, so server
+                 // pushes keep arriving.
+                 socket.BeginReceive(state.buffer, 0, state.buffer.Length, SocketFlags.None, ReceiveCallback, state);
              }
              else {
                  // A zero-byte read means the server closed the connection, or DisConnect ended it;
@@ -684,8 +712,8 @@
                  if (index > 0) {
                      type = message.Substring(0, index);
                  }
+                 message = message.Substring(index + 1);
              }
-             message = message.Substring(index + 1);
              if (!string.IsNullOrEmpty(message)) {
                  body = Json.Parse(message);
              }
@@ -749,7 +777,7 @@
              }
          }
 
-         private void UnRegisterTimer(int sid, bool timeOut) {
+         private bool UnRegisterTimer(int sid, bool timeOut) {
              lock (_timerLock) {
 
                  if (_timers.ContainsKey(sid)) {
@@ -757,8 +785,10 @@
                      if (timer != null)
                          timer.Dispose();
                      _timers.Remove(sid);
+                     return true;
                  }
              }
+             return false;
          }
 
          private void Print(string msg) {

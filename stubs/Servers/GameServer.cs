@@ -13,7 +13,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 
 public sealed partial class StandInServers {
-    const int FrameGapMs = 50, MaxFriends = 50, CheckinPrice = 10, MailDays = 7;
+    const int MaxFriends = 50, CheckinPrice = 10, MailDays = 7;
     const long TzSeconds = 8 * 3600;
 
     sealed record Gift(long id, long price, long originPrice, string name, string icon, long[][] items);
@@ -111,10 +111,7 @@ public sealed partial class StandInServers {
         frame[0] = (byte)(payload.Length >> 8);
         frame[1] = (byte)payload.Length;
         payload.CopyTo(frame, 2);
-        lock (client) {
-            client.GetStream().Write(frame);
-            Thread.Sleep(FrameGapMs);
-        }
+        lock (client) client.GetStream().Write(frame);
     }
 
     /// <summary>Credits crystals to a player, as a payment notice does, and pushes the change
