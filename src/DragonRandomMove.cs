@@ -9,6 +9,7 @@ public class DragonRandomMove : MonoBehaviour
 
     private Animator anim;
     private float currentDuration;
+    private bool isPausing;
     
 
     void Start()
@@ -19,15 +20,22 @@ public class DragonRandomMove : MonoBehaviour
 
     void Update()
     {
-        StartCoroutine(PlayAnimation(currentDuration));
+        if (!isPausing) StartCoroutine(PlayAnimation(currentDuration));
+    }
+
+    // Deactivation stops a running pause, so the next one may start.
+    void OnDisable()
+    {
+        isPausing = false;
     }
 
     /// <summary>
     /// At or beyond either x bound the Animator is disabled for tTime. After that it is re-enabled
-    /// and a new duration is picked.
+    /// and a new duration is picked. isPausing keeps one pause at a time.
     /// </summary>
     IEnumerator PlayAnimation(float tTime)
     {
+        isPausing = true;
         if (transform.localPosition.x <= 1595)
         {
             anim.enabled = false;
@@ -40,5 +48,6 @@ public class DragonRandomMove : MonoBehaviour
         }
         anim.enabled = true;
         currentDuration = Random.Range(minSpan, maxSpan);
+        isPausing = false;
     }
 }

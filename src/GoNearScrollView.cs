@@ -28,6 +28,12 @@ public class GoNearScrollView : MonoBehaviour
 		base.StartCoroutine(StartMove(x));
 	}
 
+	// Deactivation stops a running move, so the next one may start.
+	void OnDisable()
+	{
+		isMove = false;
+	}
+
 	#endregion Unity lifecycle
 	/// <summary>
 	/// isMove keeps coroutines from overlapping. The move runs in steps of width/n every t seconds,

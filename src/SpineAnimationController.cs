@@ -172,7 +172,7 @@ public class SpineAnimationController : MonoBehaviour {
 	}
 	/// <summary>
 	/// Left and right are swapped unless imageEnabled is false and this side's animation exists.
-	/// The drag-end methods follow the same rule.
+	/// The other side's animation then plays only if it exists. The drag-end methods follow the same rule.
 	/// </summary>
 	public void PlayStartDragLeftAnimation()
 	{
@@ -180,7 +180,7 @@ public class SpineAnimationController : MonoBehaviour {
 		{
 			skeletonAnimation.state.SetAnimation(1, startDragLeftAnimation, false);
 		}
-		else{
+		else if(hasStartDragRight){
 			skeletonAnimation.state.SetAnimation(1, startDragRightAnimation, false);
 		}
 	}
@@ -190,7 +190,7 @@ public class SpineAnimationController : MonoBehaviour {
 		{
 			skeletonAnimation.state.SetAnimation(1, startDragRightAnimation, false);
 		}
-		else{
+		else if(hasStartDragLeft){
 			skeletonAnimation.state.SetAnimation(1, startDragLeftAnimation, false);
 		}
 	}
@@ -208,7 +208,7 @@ public class SpineAnimationController : MonoBehaviour {
 		{
 			skeletonAnimation.state.SetAnimation(1, endDragLeftAnimation, false);
 		}
-		else{
+		else if(hasEndDragRight){
 			skeletonAnimation.state.SetAnimation(1, endDragRightAnimation, false);
 		}
 	}
@@ -218,7 +218,7 @@ public class SpineAnimationController : MonoBehaviour {
 		{
 			skeletonAnimation.state.SetAnimation(1, endDragRightAnimation, false);
 		}
-		else{
+		else if(hasEndDragLeft){
 			skeletonAnimation.state.SetAnimation(1, endDragLeftAnimation, false);
 		}
 	}

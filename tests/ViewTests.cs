@@ -14,13 +14,14 @@ public class ViewTests : EngineTest
 		return go;
 	}
 
-	static List<string> Character(GameObject parent, bool imageEnabled)
+	static List<string> Character(GameObject parent, bool imageEnabled, bool sides = true)
 	{
 		var go = Child(parent, "spine");
 		var played = new List<string>();
 		go.AddComponent<SkeletonAnimation>().state.Start += (s, i) => played.Add(i + ":" + s.GetCurrent(i).Animation.Name);
 		var c = go.AddComponent<SpineAnimationController>();
-		c.hasIdle = c.hasClick = c.hasStartDrag = c.hasStartDragLeft = c.hasStartDragRight = c.hasEndDrag = c.hasEndDragLeft = c.hasEndDragRight = true;
+		c.hasIdle = c.hasClick = c.hasStartDrag = c.hasEndDrag = true;
+		c.hasStartDragLeft = c.hasStartDragRight = c.hasEndDragLeft = c.hasEndDragRight = sides;
 		c.imageEnabled = imageEnabled;
 		return played;
 	}
@@ -56,6 +57,7 @@ public class ViewTests : EngineTest
 		root.AddComponent<SpineRandController>();
 		var flipped = Character(root, true);
 		var plain = Character(root, false);
+		var bare = Character(root, true, false);
 		var sound = root.AddComponent<SpineSoundController>();
 		sound.idleClip = new AudioClip { length = 1f };
 		sound.clickClip = new AudioClip { name = "click" };
@@ -75,6 +77,8 @@ public class ViewTests : EngineTest
 			"1:start drag", "1:start drag left", "1:end drag left", "1:end drag" }, Reactions(flipped));
 		Assert.Equal(new[] { "1:click2", "1:click3", "1:click", "1:click2", "1:start drag", "1:start drag left", "1:end drag left", "1:end drag",
 			"1:start drag", "1:start drag right", "1:end drag right", "1:end drag" }, Reactions(plain));
+		// Without side animations only the generic ones play.
+		Assert.Equal(Reactions(flipped).Where(a => !a.EndsWith(" left") && !a.EndsWith(" right")), Reactions(bare));
 		var sources = root.GetComponentsInChildren<AudioSource>();
 		string OneShots() => string.Join(" ", sources[1].playedOneShots.Select(c => c.name));
 		Assert.Equal(string.Join(" ", Enumerable.Repeat("click", 8)) + " start end start end start end", OneShots());
@@ -165,6 +169,13 @@ public class ViewTests : EngineTest
 		pages.transform.localPosition = new Vector3(-170, 0, 0);
 		Engine.Frames(10);
 		Assert.Equal(-300, pages.transform.localPosition.x, 3);
+		// Hidden in the middle of a snap, it snaps again once shown.
+		pages.transform.localPosition = new Vector3(-130, 0, 0);
+		Engine.Frame();
+		pages.SetActive(false);
+		pages.SetActive(true);
+		Engine.Frames(10);
+		Assert.Equal(0, pages.transform.localPosition.x, 3);
 
 		var across = LoopList(UIGrid.Arrangement.Horizontal, new Vector4(300, 0, 500, 200), out var acrossScroll);
 		var down = LoopList(UIGrid.Arrangement.Vertical, new Vector4(0, -300, 200, 500), out var downScroll);
@@ -265,10 +276,11 @@ public class ViewTests : EngineTest
 		Assert.All(dragons, d => Assert.False(d.enabled));
 		Engine.Frames(20);
 		Assert.False(dragons[0].enabled);
+		dragons[0].transform.localPosition = new Vector3(1700, 0, 0); // as its Animator would carry it off the edge
 		Engine.Frames(15);
 		Assert.All(weeds, w => Assert.Equal(1f, w.speed));
 		Assert.True(dragons[0].enabled);
-		dragons[0].transform.localPosition = new Vector3(1700, 0, 0);
+		Assert.False(dragons[1].enabled); // still at the edge after its pause: one new pause
 		Engine.Frames(40);
 		Assert.True(dragons[0].enabled);
 
