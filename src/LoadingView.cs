@@ -138,7 +138,9 @@ public class LoadingView : MonoBehaviour {
 			SetLoading(setLoading);
 		}
 
-		StartCoroutine(DelayLoading(loadingName, props));
+		// Run apart from this view, so that the StopAllCoroutines of a later overlay request does
+		// not cancel the scene load.
+		Callavik.CoroutineScheduler.Run(DelayLoading(loadingName, props));
 	}
 
 	IEnumerator DelayLoading(string loadingName = "Main", fsData props = null) {

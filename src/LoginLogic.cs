@@ -521,9 +521,11 @@ public class LoginLogic {
 		}
 		
 		if (App.eventHelper.IsErrorCode(type)) {
-			// On error the overlay is left up with only a tip; there is no fallback to offline
-			// mode here.
+			// On error the player gets a tip, the overlay closes and the game goes on offline, as on
+			// the other login failures.
 			ActivityActionsCreator.Push ("Tip", new fsData("登录同步信息失败，请保持网络通畅，需要进入游戏。"));
+			App.loadingView.SetLoading(false); // 关闭进度条
+			App.loadingView.Loading (); // 登录失败，默认进入主界面（单机）
 		} else {
 			PullUserData ();
 		}

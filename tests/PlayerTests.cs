@@ -268,5 +268,10 @@ public class PlayerTests : EngineTest
 		loading.SetLoading(true, false);
 		Engine.Frames((int)((loading.waitDuration + loading.delayTime) * 30) + 30);
 		Assert.False(loading.isLoading);
+
+		loading.Loading("Main");
+		loading.SetLoading(false, false);
+		Engine.Frames(60);
+		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 	}
 }
