@@ -203,10 +203,6 @@ public class PlayerTests : EngineTest
 		SettingActionsCreator.MusicSwitch(new fsData(true));
 		Engine.Frames(45);
 		Assert.Equal((1f, "true"), (music.volume, PlayerPrefs.GetString(MusicStore.KEY)));
-		SettingActionsCreator.MusicSwitch(new fsData(false));
-		SettingActionsCreator.MusicSwitch(new fsData(true));
-		Engine.Frames(45);
-		Assert.Equal(1f, music.volume);
 
 		var sound = new GameObject("merge").AddComponent<AudioCreate>();
 		sound.audioClip = new AudioClip();

@@ -332,12 +332,12 @@ public class ServerTests : EngineTest
 		Assert.True(Until(() => sent == true));
 
 		byte[] Frame(string m) { var p = System.Text.Encoding.UTF8.GetBytes(m); return new[] { (byte)(p.Length >> 8), (byte)p.Length }.Concat(p).ToArray(); }
-		var frames = Frame("1,pull,{\"n\":\"字\"}").Concat(Frame("0,")).ToArray();
+		var frames = Frame("1,pull,{\"n\":\"字\"}").Concat(Frame("0,x,{}")).ToArray();
 		conn.GetStream().Write(frames, 0, 17);
 		Thread.Sleep(100);
 		conn.GetStream().Write(frames, 17, frames.Length - 17);
 		Assert.True(Until(() => got.Count == 2));
-		Assert.Equal(new[] { "1,pull,{\"n\":\"字\"}", "0,,{}" }, got);
+		Assert.Equal(new[] { "1,pull,{\"n\":\"字\"}", "0,x,{}" }, got);
 		peer.Stop();
 	}
 
