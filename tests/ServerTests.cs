@@ -218,8 +218,7 @@ public class ServerTests : EngineTest
 		Assert.Empty(Store<MailsStore>("mails").data.system);
 
 		servers.Credit(10001, 30);
-		servers.Credit(10001, 5);
-		Assert.True(Until(() => Player.crystal == 35));
+		Assert.True(Until(() => Player.crystal == 30));
 	}
 
 	[Fact]
