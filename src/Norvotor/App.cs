@@ -303,8 +303,8 @@ public class App : MonoBehaviour
 
     public static bool IsTestScene()
     {
-        Scene t = SceneManager.GetActiveScene();
-        return t.name == "LevelTest" || t.name == "LevelAutoRun" || t.name == "LevelPreview";
+        Scene scene = SceneManager.GetActiveScene();
+        return scene.name == "LevelTest" || scene.name == "LevelAutoRun" || scene.name == "LevelPreview";
     }
 
     /// <summary>
@@ -341,9 +341,9 @@ public class App : MonoBehaviour
 
             _stack = new ActivityStack(dispatcher, assets);
 
-            GameObject giClientHelperGo = new GameObject("NetworkClientHelper");
-            DontDestroyOnLoad(giClientHelperGo);
-            giClientHelperGo.AddComponent<NetworkClientHelper>();
+            GameObject networkClientHelperGo = new GameObject("NetworkClientHelper");
+            DontDestroyOnLoad(networkClientHelperGo);
+            networkClientHelperGo.AddComponent<NetworkClientHelper>();
 
             network = new NetworkClient();
             networkState = NetworkState.Visitor;

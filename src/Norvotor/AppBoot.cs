@@ -193,18 +193,18 @@ public class AppBoot : MonoBehaviour
             case ActionType.LEVEL_START:
                 // LevelLoaded carries an int level. LevelComplete and LevelFailed carry fsData
                 // with an integer "level", and LevelFailed also carries a string "reason".
-                int levelChannel = (int)data;
-                App.raven.SetTag("gamelevel", levelChannel.ToString());
-                TDGAMission.OnBegin(levelChannel.ToString());
+                int levelId = (int)data;
+                App.raven.SetTag("gamelevel", levelId.ToString());
+                TDGAMission.OnBegin(levelId.ToString());
                 break;
             case ActionType.LEVEL_WIN:
                 fsData message = (fsData)data;
                 TDGAMission.OnCompleted(message.AsDictionary["level"].AsInt64.ToString());
                 break;
             case ActionType.LEVEL_LOSE:
-                fsData message1 = (fsData)data;
-                string level = message1.AsDictionary["level"].AsInt64.ToString();
-                string reason = message1.AsDictionary["reason"].AsString;
+                fsData loseMessage = (fsData)data;
+                string level = loseMessage.AsDictionary["level"].AsInt64.ToString();
+                string reason = loseMessage.AsDictionary["reason"].AsString;
                 TDGAMission.OnFailed(level, reason);
                 break;
             case ActionType.APP_WILL_QUIT:
@@ -276,16 +276,16 @@ public class AppBoot : MonoBehaviour
     private static void MaxCompletedLevelStoreDidChange(object dict) {
         if (dict != null)
         {
-            Dictionary<string, fsData> dict2 = dict as Dictionary<string, fsData>;
-            if (dict2 == null) {
+            Dictionary<string, fsData> userdbData = dict as Dictionary<string, fsData>;
+            if (userdbData == null) {
                 return;
             }
-            fsData value1;
-            if (App.tdAccount == null && dict2.TryGetValue("id", out value1)) {
-                App.tdAccount = TDGAAccount.SetAccount(value1.ToString());
+            fsData value;
+            if (App.tdAccount == null && userdbData.TryGetValue("id", out value)) {
+                App.tdAccount = TDGAAccount.SetAccount(value.ToString());
             }
-            if (App.tdAccount != null && dict2.TryGetValue("completedLevel", out value1)) {
-                App.tdAccount.SetLevel((int)value1.AsInt64);
+            if (App.tdAccount != null && userdbData.TryGetValue("completedLevel", out value)) {
+                App.tdAccount.SetLevel((int)value.AsInt64);
             }
         }
     }

@@ -145,7 +145,7 @@
          /// </summary>
          public bool IsRealConnected()
          {
-             bool part1 = clientSocket.Blocking;
+             bool wasBlocking = clientSocket.Blocking;
              try
              {
                  clientSocket.Blocking = false;
@@ -156,7 +156,7 @@
              }
              finally
              {
-                 clientSocket.Blocking = part1;
+                 clientSocket.Blocking = wasBlocking;
              }
              return clientSocket.Connected;
          }
