@@ -446,7 +446,7 @@ public class App : MonoBehaviour
 		IPromise<GameObject> promise = assets.LoadPrefab(name);
 		yield return promise;
 		if (promise.resolved) {
-			GameObject go = UnityEngine.Object.Instantiate(promise.result) as GameObject;
+			GameObject go = UnityEngine.Object.Instantiate(promise.result);
 			UnityEngine.Object.DontDestroyOnLoad(go);
 			loadingView = go.GetComponent<LoadingView>();
 			loadingView.SetLoading(false, false, true);

@@ -249,7 +249,7 @@ public class AppBoot : MonoBehaviour
     private static void SetupTD() {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        App.gameChannel = (string)jo.Call<string>("getChannel");
+        App.gameChannel = jo.Call<string>("getChannel");
         App.raven.SetTag("channel", App.gameChannel);
 
         App.isStartWebOk = Application.internetReachability != NetworkReachability.NotReachable;
