@@ -872,7 +872,7 @@ namespace Norvotor
         private void GlobalAuthorizeCallback(int sid, string type, fsData body)
         {
             // Sets the clock offset only from an authorize reply with sid 1.
-            if (sid == 1 && type.Equals("200"))
+            if (sid == NetworkClient.AUTHORIZE_SID && type.Equals("200"))
             {
                 SettingActionsCreator.SetTimeDiffFromServer(body);
             }
