@@ -40,18 +40,18 @@ namespace Norvotor
 					gameObject.AddComponent<BoxCollider>();
                 }
 
-                var widget1 = gameObject.GetComponent<UIWidget>();
-                if (widget1 == null) widget1 = gameObject.AddComponent<UIWidget>();
-                widget1.depth = depth;
+                var widget = gameObject.GetComponent<UIWidget>();
+                if (widget == null) widget = gameObject.AddComponent<UIWidget>();
+                widget.depth = depth;
                 
                 if (anchorTarget != null)
                 {
-	                widget1.updateAnchors = UIRect.AnchorUpdate.OnUpdate;
+	                widget.updateAnchors = UIRect.AnchorUpdate.OnUpdate;
 	                // The offsets of -2 and 2 push each edge 2 pixels past the target, so the
 	                // backdrop fully covers it.
-	                widget1.SetAnchor(anchorTarget, -2, -2, 2, 2);
-	                widget1.autoResizeBoxCollider = true;
-	                widget1.ResizeCollider();
+	                widget.SetAnchor(anchorTarget, -2, -2, 2, 2);
+	                widget.autoResizeBoxCollider = true;
+	                widget.ResizeCollider();
                 }
             }
 

@@ -44,16 +44,16 @@ namespace Norvotor
 					gameObject.GetComponent<BoxCollider>().enabled = false;
                 }
 
-                var widget1 = gameObject.GetComponent<UIWidget>();
-                if (widget1 == null) widget1 = gameObject.AddComponent<UIWidget>();
-                widget1.depth = depth;
+                var widget = gameObject.GetComponent<UIWidget>();
+                if (widget == null) widget = gameObject.AddComponent<UIWidget>();
+                widget.depth = depth;
                 
                 if (anchorTarget != null)
                 {
-	                widget1.updateAnchors = UIRect.AnchorUpdate.OnUpdate;
-	                widget1.SetAnchor(anchorTarget, -2, -2, 2, 2);
-	                widget1.autoResizeBoxCollider = true;
-	                widget1.ResizeCollider();
+	                widget.updateAnchors = UIRect.AnchorUpdate.OnUpdate;
+	                widget.SetAnchor(anchorTarget, -2, -2, 2, 2);
+	                widget.autoResizeBoxCollider = true;
+	                widget.ResizeCollider();
                 }
             }
 

@@ -44,16 +44,16 @@ namespace Norvotor
 					gameObject.AddComponent<BoxCollider>();
                 }
 
-                var widget1 = gameObject.GetComponent<UIWidget>();
-                if (widget1 == null) widget1 = gameObject.AddComponent<UIWidget>();
-                widget1.depth = depth;
+                var widget = gameObject.GetComponent<UIWidget>();
+                if (widget == null) widget = gameObject.AddComponent<UIWidget>();
+                widget.depth = depth;
                 
                 if (anchorTarget != null)
                 {
-	                widget1.updateAnchors = UIRect.AnchorUpdate.OnUpdate;
-	                widget1.SetAnchor(anchorTarget, -2, -2, 2, 2);
-	                widget1.autoResizeBoxCollider = true;
-	                widget1.ResizeCollider();
+	                widget.updateAnchors = UIRect.AnchorUpdate.OnUpdate;
+	                widget.SetAnchor(anchorTarget, -2, -2, 2, 2);
+	                widget.autoResizeBoxCollider = true;
+	                widget.ResizeCollider();
                 }
             }
 
@@ -72,17 +72,17 @@ namespace Norvotor
 			TweenAlpha.Begin(gameObject, fadeDuration, alpha);
 
 			// The copy becomes a child of the mask, so it fades and is removed together with it.
-			GameObject obj = NGUITools.AddChild(gameObject, hammerHight);
+			GameObject hammerCopy = NGUITools.AddChild(gameObject, hammerHight);
 
-			var t = hammerHight.GetComponent<UIWidget> ();
+			var hammerWidget = hammerHight.GetComponent<UIWidget> ();
 			// This hides the original, not the copy, so only the copy is seen; OnDestroy shows the
 			// original again.
-			_hammerAlpha = t.alpha;
-			t.alpha = 0;
+			_hammerAlpha = hammerWidget.alpha;
+			hammerWidget.alpha = 0;
 
 			// The copy is placed at the original's world position so it lines up with it.
-			obj.transform.position = hammerHight.transform.position;
-			obj.transform.localScale = hammerHight.transform.localScale;
+			hammerCopy.transform.position = hammerHight.transform.position;
+			hammerCopy.transform.localScale = hammerHight.transform.localScale;
 		}
 		
 		public void WillDestroy()
