@@ -311,7 +311,7 @@ namespace Norvotor
 			if (view == null) {
 				GameObject go;
 				if (_backdropWidget != null) {
-					go = MonoBehaviour.Instantiate (_backdropWidget) as GameObject;
+					go = MonoBehaviour.Instantiate (_backdropWidget);
 				} else {
 					go = Go.Create ("Backdrop");
 					go.layer = activity.gameObject.layer;

@@ -33,7 +33,7 @@ namespace Norvotor
 		/// </summary>
 		protected virtual TStore CreateChildStore(TKey key)
 		{
-			return (TStore)null;
+			return null;
 		}
 	}
 

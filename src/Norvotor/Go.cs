@@ -11,7 +11,7 @@
          }
 
          public static GameObject Create(GameObject template) {
-             return Object.Instantiate(template) as GameObject;
+             return Object.Instantiate(template);
          }
 
          public static GameObject Create(GameObject template, Vector3 position, Quaternion rotation) {
