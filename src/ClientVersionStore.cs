@@ -37,21 +37,21 @@ public class ClientVersionStore : PlayerPrefsStore<string>
 	{
 		if (string.IsNullOrEmpty (version))
 			return;
-		string[] vs = version.Split ('.');
-		if (vs.Length != 4)
+		string[] parts = version.Split ('.');
+		if (parts.Length != 4)
 			return;
-		int a;
-		if (int.TryParse (vs [0], out a)) {
-			Major = a;
+		int number;
+		if (int.TryParse (parts [0], out number)) {
+			Major = number;
 		}
-		if (int.TryParse (vs [1], out a)) {
-			Minor = a;
+		if (int.TryParse (parts [1], out number)) {
+			Minor = number;
 		}
-		if (int.TryParse (vs [2], out a)) {
-			Patch = a;
+		if (int.TryParse (parts [2], out number)) {
+			Patch = number;
 		}
-		if (int.TryParse (vs [3], out a)) {
-			Release = a;
+		if (int.TryParse (parts [3], out number)) {
+			Release = number;
 		}
 	}
 }
