@@ -14,17 +14,17 @@ public class EnergyRestoreStore : PlayerPrefsStore<long>
 	public int ENERGY_RESTORE_SECONDS;
 	private int _energy;
 	private int _scheduler;
-	private UserdbStore _playerInfo;
+	private UserdbStore _userdb;
 
 	/// <summary>
 	/// ConstantConfigStore must already be registered, since its limits are copied here.
 	/// </summary>
 	public EnergyRestoreStore(Dispatcher d, UserdbStore userdb) : base(d, KEY)
 	{
-		var c = App.stores[StoreKey.ConfigConstant] as ConstantConfigStore;
-		_playerInfo = userdb;
-		MAX_ENERGY = c.data.MAX_ENERGY;
-		ENERGY_RESTORE_SECONDS = c.data.ENERGY_RESTORE_SECONDS;
+		var constants = App.stores[StoreKey.ConfigConstant] as ConstantConfigStore;
+		_userdb = userdb;
+		MAX_ENERGY = constants.data.MAX_ENERGY;
+		ENERGY_RESTORE_SECONDS = constants.data.ENERGY_RESTORE_SECONDS;
 		if (exists) {
 			Load();
 		}
@@ -65,14 +65,14 @@ public class EnergyRestoreStore : PlayerPrefsStore<long>
 	public void Restore()
 	{
 		CancelScheduler();
-		long current = _playerInfo.GetEffectiveTime();
+		long current = _userdb.GetEffectiveTime();
 		int delay = 0;
 		int restored = 0;
 		// Catch up on points that fell due while not running. Example with 300 seconds per point and
 		// the next point due 700 seconds ago: points fell due at -700, -400 and -100, so restored is
 		// 3, delay becomes 200, and the stored time moves forward 900 seconds.
 		if (data > 0) {
-			data = _playerInfo.playerInfo.energyRestoredAt;
+			data = _userdb.playerInfo.energyRestoredAt;
 			delay = (int)(data - current);
 			if (delay <= 0) {
 				restored = -delay / ENERGY_RESTORE_SECONDS + 1;
@@ -109,7 +109,7 @@ public class EnergyRestoreStore : PlayerPrefsStore<long>
 	private void OnEnergyFull()
 	{
 		CancelScheduler();
-		long current = _playerInfo.GetEffectiveTime();
+		long current = _userdb.GetEffectiveTime();
 		// Stored negative to mark energy as full, keeping the later of the previous time and now.
 		data = -Math.Max(Math.Abs(data), current);
 	}
