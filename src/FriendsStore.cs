@@ -87,8 +87,7 @@ public class FriendConfig
 	public int CompareToRequests(object obj)
 	{
 		FriendConfig fc = (FriendConfig)obj;
-		int cmp = fc.requestedAt.CompareTo(requestedAt);
-		return cmp;
+		return fc.requestedAt.CompareTo(requestedAt);
 	}
 }
 
