@@ -9,12 +9,12 @@ public static class LevelActionsCreator
 {
     public static void Start(int level)
     {
-        App.dispatcher.Dispatch((int)ActionType.LEVEL_START, level);
+        App.dispatcher.Dispatch(ActionType.LEVEL_START, level);
     }
 
     public static void Win(fsData props)
     {
-        App.dispatcher.Dispatch((int)ActionType.LEVEL_WIN, props);
+        App.dispatcher.Dispatch(ActionType.LEVEL_WIN, props);
     }
 
     public static void Lose(int level, string reason)
@@ -25,51 +25,51 @@ public static class LevelActionsCreator
         var fields = props.AsDictionary;
         fields["level"] = new fsData(level);
         fields["reason"] = new fsData(reason);
-        App.dispatcher.Dispatch((int)ActionType.LEVEL_LOSE, props);
+        App.dispatcher.Dispatch(ActionType.LEVEL_LOSE, props);
     }
 
     public static void ItemSelect(fsData props)
     {
-        App.dispatcher.Dispatch((int) ActionType.ITEM_SELECT, props);
+        App.dispatcher.Dispatch(ActionType.ITEM_SELECT, props);
     }
     public static void ItemSelectCancel(fsData props)
     {
-        App.dispatcher.Dispatch((int)ActionType.ITEM_SELECT_CANCEL, props);
+        App.dispatcher.Dispatch(ActionType.ITEM_SELECT_CANCEL, props);
     }
 
     public static void FinishGuide(fsData props)
     {
-        App.dispatcher.Dispatch((int) ActionType.FINISH_GUIDE, props);
+        App.dispatcher.Dispatch(ActionType.FINISH_GUIDE, props);
     }
 
     public static void ItemUse(fsData props)
     {
-        App.dispatcher.Dispatch((int) ActionType.ITEM_USE, props);
+        App.dispatcher.Dispatch(ActionType.ITEM_USE, props);
     }
     public static void CheckInFinish(fsData props)
     {
-        App.dispatcher.Dispatch((int) ActionType.CHECKIN_FINISH, props);
+        App.dispatcher.Dispatch(ActionType.CHECKIN_FINISH, props);
     }
 
 
     public static void EnterAct()
     {
         // EnterAct has no payload, so null is dispatched.
-        App.dispatcher.Dispatch((int)ActionType.Enter_Act, null);
+        App.dispatcher.Dispatch(ActionType.Enter_Act, null);
     }
 
     public static void CompleteAct(fsData props)
     {
-        App.dispatcher.Dispatch((int) ActionType.Complete_Act, props);
+        App.dispatcher.Dispatch(ActionType.Complete_Act, props);
     }
 
     public static void ClaimActDailyBonus(fsData props)
     {
-        App.dispatcher.Dispatch((int)ActionType.Claim_Act_Daily_Bonus, props);
+        App.dispatcher.Dispatch(ActionType.Claim_Act_Daily_Bonus, props);
     }
 
     public static void ClaimActWeekBonus(fsData props)
     {
-        App.dispatcher.Dispatch((int)ActionType.Claim_Act_Week_Bonus, props);
+        App.dispatcher.Dispatch(ActionType.Claim_Act_Week_Bonus, props);
     }
 }
