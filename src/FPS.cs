@@ -14,8 +14,8 @@ public class FPS : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		int strEnabled = PlayerPrefs.GetInt("StartShowFPS");
-		if(strEnabled == 1)
+		int showFps = PlayerPrefs.GetInt("StartShowFPS");
+		if(showFps == 1)
 		{
 			if(_frameCount ==  0)
 			{

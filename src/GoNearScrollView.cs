@@ -45,14 +45,14 @@ public class GoNearScrollView : MonoBehaviour
 		
 		isMove = true;
 		float move = Mathf.Sign(x) * size.x / n;
-		float tempX = 0;
-		while (Mathf.Abs(tempX + move) <= Mathf.Abs(x))
+		float movedX = 0;
+		while (Mathf.Abs(movedX + move) <= Mathf.Abs(x))
 		{
-			tempX += move;
+			movedX += move;
 			base.gameObject.GetComponent<UIScrollView>().MoveRelative(new Vector3(move, 0, 0));
 			yield return new WaitForSeconds(t);
 		}
-		base.gameObject.GetComponent<UIScrollView>().MoveRelative(new Vector3(x - tempX, 0, 0));
+		base.gameObject.GetComponent<UIScrollView>().MoveRelative(new Vector3(x - movedX, 0, 0));
 		isMove = false;
 	}
 

@@ -35,9 +35,9 @@ public class LevelGuideConfigStore : Store
     /// </summary>
     public LevelGuideConfigStore(LevelGuideConfig[] arrayStore)
     {
-        int a = 1;
+        int key = 1;
         foreach (LevelGuideConfig item in arrayStore) {
-            data[a++] = item;
+            data[key++] = item;
         }
     }
 }

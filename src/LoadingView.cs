@@ -33,11 +33,11 @@ public class LoadingView : MonoBehaviour {
 	void Start() {
 		// Height over width; a 1920x1080 portrait screen gives 1.78.
 		float fitRatio = (float)Screen.height / (float)Screen.width;
-        FitWidthToScreenAspect fter = boxParent.GetComponent<FitWidthToScreenAspect> ();
-        if (fitRatio > fter.fitScreenAspect + fter.delta) {
+        FitWidthToScreenAspect fitter = boxParent.GetComponent<FitWidthToScreenAspect> ();
+        if (fitRatio > fitter.fitScreenAspect + fitter.delta) {
             // Shrinks particle size in proportion on screens taller than the fit aspect; for a fit
             // of 1.5 on a 2.0 screen, sizes scale by 0.75.
-            float ratio = fter.fitScreenAspect / fitRatio;
+            float ratio = fitter.fitScreenAspect / fitRatio;
             // 微调mergesPS的size
             foreach (ParticleSystem element in mergesPS) {
                 if (element != null) {

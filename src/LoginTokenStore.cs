@@ -45,9 +45,9 @@ public class AccessRefreshTokenStore : PlayerPrefsStore<string>
 	{
 		switch(actionType) {
 		case ActionType.SET_ACCESS_REFRESH_TOKEN:
-			var m = (actionData as fsData).AsDictionary;
+			var dict = (actionData as fsData).AsDictionary;
 			// The refresh payload is a dictionary; only its refresh-token entry is stored.
-			var accessRefreshToken = m[DataKey.accessRefreshToken].AsString;
+			var accessRefreshToken = dict[DataKey.accessRefreshToken].AsString;
 			SetData(accessRefreshToken);
 			break;
 		}
