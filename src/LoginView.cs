@@ -14,8 +14,8 @@ public class LoginView : Norvotor.View {
   public GameObject download;
   public GameObject startButton;
 
-  GameObject downloadStartButton;
   GameObject downloadCancelButton;
+  GameObject downloadStartButton;
   ProgressBarController progressBarController;
   AssetBundleUpdate update;
 
@@ -36,11 +36,11 @@ public class LoginView : Norvotor.View {
     foreach (var b in buttons) {
       switch (b.name){
         case "DownloadStartButton":
-          downloadCancelButton = b.gameObject;
+          downloadStartButton = b.gameObject;
           b.onClick.Add(new EventDelegate(OnDownloadStart));
           break;
         case "DownloadCancelButton":
-          downloadStartButton = b.gameObject;
+          downloadCancelButton = b.gameObject;
           b.onClick.Add(new EventDelegate(OnDownloadCancel));
           break;
       }
@@ -157,8 +157,8 @@ public class LoginView : Norvotor.View {
   }
 
   public void OnDownloadStart () {
-    downloadStartButton.SetActive(false);
     downloadCancelButton.SetActive(false);
+    downloadStartButton.SetActive(false);
     StartCoroutine(ApplyUpdate());
   }
 
