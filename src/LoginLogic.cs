@@ -104,9 +104,9 @@ public class LoginLogic {
             if (string.IsNullOrEmpty(App.gameChannel) || App.gameChannel.Equals("apple") || danjiChannels.Contains(App.gameChannel)) {
 				GuestLogin();
 			} else {
-				AndroidJavaClass jc2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject jo2 = jc2.GetStatic<AndroidJavaObject>("currentActivity");
-				jo2.Call("login");
+				AndroidJavaClass loginPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject loginActivity = loginPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+				loginActivity.Call("login");
 			}
 		}
 		
@@ -365,16 +365,16 @@ public class LoginLogic {
 		Dictionary<string, fsData> dic = body.AsDictionary;
 
 		if (dic.ContainsKey("c") && dic["c"].AsDictionary.ContainsKey("id")) {
-			Dictionary<string, fsData> temp = dic ["c"].AsDictionary;
+			Dictionary<string, fsData> account = dic ["c"].AsDictionary;
 
 			string userName = string.Empty;
 			string nickName = string.Empty;
 
-			if (temp.ContainsKey("username")) {
-				userName = temp["username"].AsString;
+			if (account.ContainsKey("username")) {
+				userName = account["username"].AsString;
 			}
-			if (temp.ContainsKey("nickname")) {
-				nickName = temp["nickname"].AsString;
+			if (account.ContainsKey("nickname")) {
+				nickName = account["nickname"].AsString;
 			}
 			
 			UserdbStore userdb = App.stores ["userdb"] as UserdbStore;
@@ -389,14 +389,14 @@ public class LoginLogic {
 				long oldVersion = userdb.playerInfo.v;
 				// A missing or non-integer "v" counts as equal to the local version.
 				long version = dic.ContainsKey("v") && dic["v"].IsInt64 ? dic["v"].AsInt64 : oldVersion;
-				bool f = dic.ContainsKey("f") && dic["f"].IsBool ? dic["f"].AsBool : false; // true:全覆盖 false:部分覆盖
+				bool fullOverwrite = dic.ContainsKey("f") && dic["f"].IsBool ? dic["f"].AsBool : false; // true:全覆盖 false:部分覆盖
 
 				// If the server version is older than the local one, all player data is cleared;
 				// if it is equal or newer and "f" is set, only userdb is cleared before the server
 				// data is applied.
 				if (version < oldVersion) {
 					App.eventHelper.ClearPlayerData();
-				} else if (f) {
+				} else if (fullOverwrite) {
 					userdb.Clear();
 				}
 
