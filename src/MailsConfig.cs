@@ -66,8 +66,7 @@ public class MailConfig
 	public int CompareTo(object obj)
 	{
 		MailConfig mc = (MailConfig)obj;
-		int cmp = mc.sentAt.CompareTo(sentAt);
-		return cmp;
+		return mc.sentAt.CompareTo(sentAt);
 	}
 }
 
