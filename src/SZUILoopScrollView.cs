@@ -46,45 +46,45 @@ public class SZUILoopScrollView : MonoBehaviour
     {
         if (itemList.Count > 1)
         {
-            int idx1 = -1;
-			int idx2 = -1;
+            int fromIndex = -1;
+			int toIndex = -1;
 
 			int sign =0;
 
             bool isFirstItemVisable =itemList[0].isVisible;
-            bool isSecondItemVisable =itemList[itemList.Count - 1].isVisible;
+            bool isLastItemVisable =itemList[itemList.Count - 1].isVisible;
 
             // When both ends are visible or both are hidden, nothing moves.
-            if (isFirstItemVisable == isSecondItemVisable)
+            if (isFirstItemVisable == isLastItemVisable)
             {
                 return;
             }
             else if (isFirstItemVisable)
             {
-				idx1 = itemList.Count - 1;
-				idx2 = 0;
+				fromIndex = itemList.Count - 1;
+				toIndex = 0;
 				sign = -1;
 			}
-			else if (isSecondItemVisable)
+			else if (isLastItemVisable)
 			{
-				idx1 = 0;
-				idx2 = itemList.Count - 1;
+				fromIndex = 0;
+				toIndex = itemList.Count - 1;
 				sign = 1;
 			}
 
-			if(idx1>-1)
+			if(fromIndex>-1)
 			{
-				UIWidget widget = itemList[idx1] as UIWidget;
+				UIWidget widget = itemList[fromIndex] as UIWidget;
 
 				// For example, horizontal with cellWidth 100 and sign -1 gives (-100, 0, 0).
 				// Vertical with cellHeight 80 and sign 1 gives (0, -80, 0).
 				Vector3 pos = new Vector3(sign * posParam.x * posParam.z,-1 * sign * posParam.y * posParam.w,0);
 
-                widget.cachedTransform.localPosition = itemList[idx2].cachedTransform.localPosition + pos;
+                widget.cachedTransform.localPosition = itemList[toIndex].cachedTransform.localPosition + pos;
 
 				// Reordering the list keeps itemList[0] and the last item as the current ends.
-				itemList.RemoveAt(idx1);
-				itemList.Insert(idx2,widget);
+				itemList.RemoveAt(fromIndex);
+				itemList.Insert(toIndex,widget);
             }
  
         }
