@@ -74,7 +74,7 @@ public class SZUILoopScrollView : MonoBehaviour
 
 			if(fromIndex>-1)
 			{
-				UIWidget widget = itemList[fromIndex] as UIWidget;
+				UIWidget widget = itemList[fromIndex];
 
 				// For example, horizontal with cellWidth 100 and sign -1 gives (-100, 0, 0).
 				// Vertical with cellHeight 80 and sign 1 gives (0, -80, 0).

@@ -12,7 +12,7 @@ public class StartupTimeStore:PlayerPrefsStore<long>
 			var utc = (long)System.Math.Floor (TimeHelpers.Now ());
 			// Latest day boundary shifted by UTC_SECONDS: with Now 100000, (100000+28800)/86400 =
 			// 1, so data = 86400-28800 = 57600.
-			var day = (long)((utc + UTC_SECONDS)/DAY_EVERY_SECONDS);
+			var day = (utc + UTC_SECONDS)/DAY_EVERY_SECONDS;
 			data = day * DAY_EVERY_SECONDS;
 			data -= UTC_SECONDS;
 			Save ();
