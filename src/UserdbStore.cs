@@ -146,7 +146,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
             // 启动游戏
             case ActionType.SET_CRYSTAL_SHOP_FROM_SERVER:
                 // 初始化新增的道具
-                bool flag = false;
+                bool counterAdded = false;
                 // Each crystal shop product gets a zero purchase counter, both from the local shop
                 // config and from the list the server sends, so later increments never meet a
                 // missing key.
@@ -157,7 +157,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                     {
                         playerInfo.crystals[id] = 0;
                         this.Chain("crystal." + id, new fsData(playerInfo.crystals[id]));
-                        flag = true;
+                        counterAdded = true;
                     }
                 }
 
@@ -172,14 +172,14 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                         {
                             playerInfo.crystals[id] = 0;
                             this.Chain("crystal." + id, new fsData(playerInfo.crystals[id]));
-                            flag = true;
+                            counterAdded = true;
                         }
                     }
                 }
 
                 // Apply runs only when a counter was added, which avoids a flush on ordinary
                 // starts.
-                if (flag)
+                if (counterAdded)
                 {
                     this.Apply();
                 }
@@ -568,8 +568,8 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
 
                 if (dualPlayData.ContainsKey("c"))
                 {
-                    var playerData2 = dualPlayData["c"].AsDictionary;
-                    SetPlayerData(new fsData(playerData2));
+                    var profileData = dualPlayData["c"].AsDictionary;
+                    SetPlayerData(new fsData(profileData));
                 }
 
                 this.Apply();
@@ -1383,10 +1383,10 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
     /// </summary>
     private void OnEnergy(int energy)
     {
-        long self = playerInfo.energyRestoredAt;
+        long restoredAt = playerInfo.energyRestoredAt;
 
         long now = GetEffectiveTime();
-        int dt = (int)Math.Max(0, now - self);
+        int dt = (int)Math.Max(0, now - restoredAt);
         int inc = dt / ENERGY_RESTORE_SECONDS;
 
         playerInfo.energyRestoredAt += inc * ENERGY_RESTORE_SECONDS;
@@ -1408,9 +1408,9 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
 
     private void OnEnergyRestoredAt(object ev) {
         // 体力恢复定时器体力恢复事件, 非关卡消耗体力事件
-        var n = (int)ev;
+        var restoredEnergy = (int)ev;
 
-        var clampedEnergy = Mathf.Clamp(n, 0, MAX_ENERGY);
+        var clampedEnergy = Mathf.Clamp(restoredEnergy, 0, MAX_ENERGY);
         // The timer store's data holds the restore timestamp it has advanced to.
         playerInfo.energyRestoredAt = _energyRestoreStore.data;
 
