@@ -1329,8 +1329,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
     /// </summary>
     public long GetEffectiveTime()
     {
-        long @time = (long)TimeHelpers.Now() + playerInfo.td;
-        return @time;
+        return (long)TimeHelpers.Now() + playerInfo.td;
     }
 
     /// <summary>
@@ -1359,8 +1358,7 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
     public int ComputeCoins(int l, int s, int o)
     {
         int _extra = (Mathf.CeilToInt(l/25f) * 10) + 90;
-        int _coins = Mathf.FloorToInt(s * _extra - Mathf.Min(s, o) * _extra * 3 / 4);
-        return _coins;
+        return Mathf.FloorToInt(s * _extra - Mathf.Min(s, o) * _extra * 3 / 4);
     }
 
     /// <summary>
