@@ -383,15 +383,15 @@ public class UserdbStore : PersistentDataStore<Dictionary<string, fsData>> {
                 // Items 9, 10 and 11 grant 1, 5 and 30 energy. These go through OnEnergy, which
                 // caps the sum at MAX_ENERGY only when it is below the cap, so a total already at
                 // or above MAX_ENERGY is stored as given.
-                if (useItemId == 9)
+                if (useItemId == ItemTypeConstants.AddOneEnergy)
                 {
                     OnEnergy(playerInfo.energy + 1);
                 }
-                else if (useItemId == 10)
+                else if (useItemId == ItemTypeConstants.AddFiveEnergy)
                 {
                     OnEnergy(playerInfo.energy + 5);
                 }
-                else if (useItemId == 11)
+                else if (useItemId == ItemTypeConstants.AddInfinityEnergy)
                 {
                     OnEnergy(playerInfo.energy + 30);
                 }
