@@ -56,8 +56,7 @@ namespace PrefabEvolution
     {
         public static T Create<T>() where T : class, new()
         {
-            T st = new T();
-            return st;
+            return new T();
         }
 
         public static bool IsBuildingPlayer
