@@ -2,8 +2,8 @@ using FullSerializer;
 using Norvotor;
 
 /// <summary>
-/// Each method hands one level or activity event to App.dispatcher, tagged with its ActionType cast
-/// to int; props go through unchanged.
+/// Each method hands one level or activity event to App.dispatcher, tagged with its ActionType code;
+/// props go through unchanged.
 /// </summary>
 public static class LevelActionsCreator
 {

@@ -9,22 +9,22 @@ public static class ShopActionsCreator
 
     public static void ItemBuy(fsData props)
     {
-        App.dispatcher.Dispatch((int)ActionType.ITEM_BUY, props);
+        App.dispatcher.Dispatch(ActionType.ITEM_BUY, props);
     }
 
     public static void CoinConvert(fsData props)
     {
-        App.dispatcher.Dispatch((int)ActionType.COIN_CONVERT, props);
+        App.dispatcher.Dispatch(ActionType.COIN_CONVERT, props);
     }
 
     public static void CrystalRecharge(fsData props)
     {
-        App.dispatcher.Dispatch((int)ActionType.CRYSTAL_RECHARGE, props);
+        App.dispatcher.Dispatch(ActionType.CRYSTAL_RECHARGE, props);
     }
 
     public static void GiftBuy(fsData props)
     {
-        App.dispatcher.Dispatch((int)ActionType.GIFT_BUY, props);
+        App.dispatcher.Dispatch(ActionType.GIFT_BUY, props);
     }
 
 }
