@@ -11,9 +11,9 @@ public class DyeVisualMiddleware : VisualMiddleware
     {
         // The type name must match a class in the downloaded assembly exactly, because GetType
         // returns null when no class has that name.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("DyeVisualMiddlewareLogic");
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("DyeVisualMiddlewareLogic");
         // The added logic component runs on this same GameObject, so it can read the fields above
         // from it.
-        this.gameObject.AddComponent(splice);
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -12,9 +12,9 @@ public class HammerVisualMiddleware : VisualMiddleware
     {
         // The logic class is looked up by name at run time, so renaming it in the downloaded
         // package breaks this lookup.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("HammerVisualMiddlewareLogic");
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("HammerVisualMiddlewareLogic");
         // This runs in Start, so the downloaded assembly must already be loaded when this object
         // first becomes active.
-        this.gameObject.AddComponent(splice);
+        this.gameObject.AddComponent(logicType);
     }
 }

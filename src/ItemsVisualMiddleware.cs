@@ -20,7 +20,7 @@ public class ItemsVisualMiddleware : VisualMiddleware
     {
         // The logic class is looked up by name in the downloaded assembly. A renamed class gives
         // null here.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ItemsVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ItemsVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

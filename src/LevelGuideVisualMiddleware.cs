@@ -53,7 +53,7 @@ public class LevelGuideVisualMiddleware : VisualMiddleware
     {
         // All the scene references above must be assigned in the inspector before Start, because
         // the logic component is added here and reads them.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("LevelGuideVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("LevelGuideVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -12,7 +12,7 @@ public class LineMatchVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The name must match the logic class in the downloaded assembly exactly.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("LineMatchVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("LineMatchVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -9,7 +9,7 @@ public class MagicWandVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The magic wand logic is added at Start from the downloaded assembly.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("MagicWandVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("MagicWandVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -16,7 +16,7 @@ public class MergeVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The name must match the logic class in the downloaded assembly exactly.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("MergeVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("MergeVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -9,7 +9,7 @@ public class MoveVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The move logic is loaded from the downloaded assembly by its class name.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("MoveVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("MoveVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

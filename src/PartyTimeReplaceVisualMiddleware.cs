@@ -26,7 +26,7 @@ public class PartyTimeReplaceVisualMiddleware : VisualMiddleware
     {
         // The logic class is resolved by name, so this string and the downloaded package must stay
         // in step.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("PartyTimeReplaceVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("PartyTimeReplaceVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -36,7 +36,7 @@ public class PartyTimeVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The logic class is resolved by name from the downloaded assembly.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("PartyTimeVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("PartyTimeVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

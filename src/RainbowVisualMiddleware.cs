@@ -32,7 +32,7 @@ public class RainbowVisualMiddleware : VisualMiddleware
     {
         // Every field here must be set before Start, because the logic component added here reads
         // them.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("RainbowVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("RainbowVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -33,7 +33,7 @@ public class ReplaceVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The logic class is looked up by name in the downloaded assembly.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ReplaceVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ReplaceVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

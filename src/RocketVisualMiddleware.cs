@@ -45,7 +45,7 @@ public class RocketVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The rocket logic is added from the downloaded assembly by its class name.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("RocketVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("RocketVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

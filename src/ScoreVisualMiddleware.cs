@@ -17,7 +17,7 @@ public class ScoreVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The name must match the logic class in the downloaded assembly exactly.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ScoreVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ScoreVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -9,7 +9,7 @@ public class ShuffleVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The shuffle logic is loaded by its class name at Start.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ShuffleVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("ShuffleVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

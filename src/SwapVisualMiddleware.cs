@@ -23,7 +23,7 @@ public class SwapVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The name must match the logic class in the downloaded assembly exactly.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("SwapVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("SwapVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

@@ -17,7 +17,7 @@ public class UIVisualMiddleware : VisualMiddleware
     /// </summary>
     void Start()
     {
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("UIVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("UIVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }

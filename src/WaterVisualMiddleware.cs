@@ -9,7 +9,7 @@ public class WaterVisualMiddleware : VisualMiddleware
     void Start()
     {
         // The water logic is loaded from the downloaded assembly by its class name.
-        var splice = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("WaterVisualMiddlewareLogic");
-        this.gameObject.AddComponent(splice);
+        var logicType = WELTEZA.Components.AssetBundleBoot.mainAssembly.GetType("WaterVisualMiddlewareLogic");
+        this.gameObject.AddComponent(logicType);
     }
 }
